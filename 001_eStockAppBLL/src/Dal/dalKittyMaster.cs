@@ -1,0 +1,196 @@
+using eStockApp_BLL.Model;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Globalization;
+
+namespace eStockApp_BLL.Dal
+{
+    /// <summary>
+    /// Data access for kitty master records: listing, saving and deleting groups.
+    /// </summary>
+    public class dalKittyMaster
+    {
+        /// <summary>
+        /// This list is a field shared by every call on one instance, so concurrent use of a single
+        /// dalKittyMaster can mix up parameters.
+        /// </summary>
+        private List<SqlParameter> paramList = new List<SqlParameter>();
+
+        public DataTable fetchKittyMaster(clsKittyMaster obj)
+        {
+            SqlConnection con = new SqlConnection();
+            clsUtilities _dr = new clsUtilities();
+            DataTable dtLocData = new DataTable();
+            try
+            {
+                con = _dr.getSqlConnect();
+
+                if (con.State == ConnectionState.Open)
+                {
+                    paramList = new List<SqlParameter>();
+                    paramList.Add(new SqlParameter("@Kid", obj.KId));
+
+                    dtLocData = _dr.getRecords_DT("sp_fatchKittyMaster", paramList.ToArray(), con);
+                }
+                else
+                {
+                    throw new Exception("Connectivity Problem");
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+                con = null;
+                _dr.CloseSqlConnection();
+            }
+            return dtLocData;
+
+        }
+
+        public DataTable SelectKittyMaster(clsKittyMaster obj)
+        {
+            SqlConnection con = new SqlConnection();
+            clsUtilities _dr = new clsUtilities();
+            DataTable dtLocData = new DataTable();
+            try
+            {
+                // A null IsActive is sent as "N". This also writes "N" back into the caller's
+                // object.
+                if (obj.IsActive == null)
+                { obj.IsActive = "N"; }
+                con = _dr.getSqlConnect();
+
+                if (con.State == ConnectionState.Open)
+                {
+                    paramList = new List<SqlParameter>{
+
+                new SqlParameter("@Kid", obj.KId),
+                 new SqlParameter("@isActive", obj.IsActive)
+            };
+
+                    dtLocData = _dr.getRecords_DT("sp_SelectKittyMaster", paramList.ToArray(), con);
+                }
+                else
+                {
+                    throw new Exception("Connectivity Problem");
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+                con = null;
+                _dr.CloseSqlConnection();
+            }
+            return dtLocData;
+
+        }
+        /// <summary>
+        /// Inserts or updates one kitty master through sp_SavetblKittyMaster. Returns an empty
+        /// string on success and otherwise rethrows.
+        /// </summary>
+        public string SaveKittyMaster(clsKittyMaster obj)
+        {
+            SqlConnection con = new SqlConnection();
+            clsUtilities _dr = new clsUtilities();
+            string Message = "";
+            // myTI is built but never read in this method.
+            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
+            try
+            {
+                con = _dr.getSqlConnect();
+
+                if (con.State == ConnectionState.Open)
+                {
+                    paramList = new List<SqlParameter>{
+
+                new SqlParameter("@KId", obj.KId),
+                new SqlParameter("@KittyName", obj.KittyName),
+                  new SqlParameter("@SDate", obj.SDate),
+                  new SqlParameter("@EDate", obj.EDate),
+                  new SqlParameter("@Duration", obj.Duration),
+                  new SqlParameter("@Installment", obj.Installment),
+                  new SqlParameter("@TValue", obj.TValue),
+                  new SqlParameter("@Remarks", obj.Remarks)
+            };
+                    _dr.RunNonQuery("sp_SavetblKittyMaster", paramList.ToArray(), con);
+                    Message = "";
+
+                }
+                else
+                {
+                    throw new Exception("Connectivity Problem");
+                }
+            }
+            catch (Exception ex)
+            {
+                Message = ex.Message.ToString();
+                throw ex;
+            }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+                con = null;
+                _dr.CloseSqlConnection();
+            }
+            return Message;
+        }
+
+        /// <summary>
+        /// Deletes a kitty master by KId through the procedure named Sp_DeleteBrand.
+        /// </summary>
+        public string DeleteKittyMaster(clsKittyMaster obj)
+        {
+            SqlConnection con = new SqlConnection();
+            clsUtilities _dr = new clsUtilities();
+            string Message = "";
+            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
+            try
+            {
+                con = _dr.getSqlConnect();
+
+                if (con.State == ConnectionState.Open)
+                {
+                    paramList = new List<SqlParameter>();
+
+                    paramList.Add(new SqlParameter("@Kid", obj.KId));
+
+                    _dr.RunNonQuery("Sp_DeleteBrand", paramList.ToArray(), con);
+
+                    Message = "";
+
+                }
+                else
+                {
+                    throw new Exception("Connectivity Problem");
+                }
+            }
+            catch (Exception ex)
+            {
+                Message = ex.Message.ToString();
+                throw ex;
+            }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+                con = null;
+                _dr.CloseSqlConnection();
+            }
+            return Message;
+        }
+
+    }
+}
