@@ -425,5 +425,59 @@ namespace eStockApp_BLL.Dal
             }
         }
 
+        /// <summary>
+        /// Writes the personal details sent by the Android app, the photo as base64, through
+        /// sp_SaveCustomerKitty_PersonalDetail. Returns "" on success; failures are rethrown.
+        /// </summary>
+        public string SaveCustomerKitty_PersonalDetail(clsCustomer obj)
+        {
+            SqlConnection sqlCnn = new SqlConnection();
+            clsUtilities objUtil = new clsUtilities();
+            string strErrMsg = "";
+            try
+            {
+                {
+                    sqlCnn = objUtil.getSqlConnect();
+                    if (sqlCnn.State == ConnectionState.Open)
+                    {
+                        paramList = new List<SqlParameter>();
+                        paramList.Add(new SqlParameter("@ID", obj.ID));
+                        paramList.Add(new SqlParameter("@E_Code", obj.E_Code));
+                        paramList.Add(new SqlParameter("@Staff_Code", obj.Staff_Code));
+                        paramList.Add(new SqlParameter("@Customer_Code", obj.Customer_Code));
+                        paramList.Add(new SqlParameter("@First_Name", obj.First_Name));
+                        paramList.Add(new SqlParameter("@O_Name", obj.O_Name));
+                        paramList.Add(new SqlParameter("@Surname", obj.Surname));
+                        paramList.Add(new SqlParameter("@Address", obj.Address));
+                        paramList.Add(new SqlParameter("@Area", obj.Area));
+                        paramList.Add(new SqlParameter("@Place", obj.Place));
+                        paramList.Add(new SqlParameter("@State_Code", obj.State_Code));
+                        paramList.Add(new SqlParameter("@Tell", obj.Tell));
+                        paramList.Add(new SqlParameter("@Mobile", obj.Mobile));
+                        paramList.Add(new SqlParameter("@Whatsapp_No", obj.Whatsapp_No));
+                        paramList.Add(new SqlParameter("@Disable", obj.Disable));
+                        paramList.Add(new SqlParameter("@Excutive_Photo", obj.Excutive_Photo));
+                        paramList.Add(new SqlParameter("@Photo", obj.Photo));
+                        objUtil.RunNonQuery("sp_SaveCustomerKitty_PersonalDetail", paramList.ToArray(), sqlCnn);
+                    }
+                    else
+                    {
+                        throw (new Exception("Connectivity Problem"));
+                    }
+                }
+                return strErrMsg;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+            finally
+            {
+                sqlCnn.Close();
+                sqlCnn.Dispose();
+                sqlCnn = null;
+                objUtil.CloseSqlConnection();
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
@@ -25,10 +26,10 @@ namespace eStockApp_BLL.Model
 
         public clsUtilities()
         {
-            ServerInstance = "10.10.20.63";
-            ServerUName = "sa";
-            SqlPassword = "DB_PASSWORD_PLACEHOLDER";
-            DatabaseName = "StockDb";
+            ServerInstance = ConfigurationManager.AppSettings["ServerInstance"];
+            ServerUName = ConfigurationManager.AppSettings["ServerUName"];
+            SqlPassword = ConfigurationManager.AppSettings["SqlPassword"];
+            DatabaseName = ConfigurationManager.AppSettings["DatabaseName"];
         }
 
         public SqlConnection getSqlConnect()
@@ -314,7 +315,7 @@ namespace eStockApp_BLL.Model
                 string responseData = null;
                 string strPOST = null;
 
-                strPOST = "https://api.datagenit.com/sms?auth=SMS_AUTH_TOKEN_PLACEHOLDER&msisdn=" + strMobile_Number + "&senderid=SENDID&message=" + strMessage;
+                strPOST = ConfigurationManager.AppSettings["SmsGateway"] + "sms?auth=SMS_AUTH_TOKEN_PLACEHOLDER&msisdn=" + strMobile_Number + "&senderid=SENDID&message=" + strMessage;
 
                 req = (HttpWebRequest)WebRequest.Create(strPOST);
 
