@@ -56,7 +56,7 @@ namespace eStockApp_API.Controllers
             dalItem objItem = new dalItem();
             try
             {
-                var fetch = objItem.FetchItem_Detail(obj);
+                var fetch = objItem.FetchItem_All(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, fetch);
 
             }
@@ -164,7 +164,7 @@ namespace eStockApp_API.Controllers
                 }
                 else
                 {
-                    strFileName = "Adminapi/Images/Cluster/" + strFileName;
+                    strFileName = "Adminapi/Images/Item/" + strFileName;
                     obj.Image = strFileName;
                 }
                 strSaveStatus = objItem.SaveItem(obj);

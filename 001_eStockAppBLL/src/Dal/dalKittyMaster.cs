@@ -149,7 +149,7 @@ namespace eStockApp_BLL.Dal
         }
 
         /// <summary>
-        /// Deletes a kitty master by KId through the procedure named Sp_DeleteBrand.
+        /// Deletes a kitty master by KId through sp_DeleteKittyMaster.
         /// </summary>
         public string DeleteKittyMaster(clsKittyMaster obj)
         {
@@ -167,7 +167,7 @@ namespace eStockApp_BLL.Dal
 
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
 
-                    _dr.RunNonQuery("Sp_DeleteBrand", paramList.ToArray(), con);
+                    _dr.RunNonQuery("sp_DeleteKittyMaster", paramList.ToArray(), con);
 
                     Message = "";
 
