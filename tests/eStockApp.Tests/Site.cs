@@ -67,10 +67,23 @@ namespace eStockApp.Tests
             }
         }
 
+        private const string Connection = "Server=127.0.0.1;Port=13306;User ID=estock;Password=estock;Database=StockDb";
+
         /// <summary>Runs SQL with parameters (@name, value pairs) in StockDb; returns rows affected.</summary>
         public static int Sql(string sql, params object[] nameValues)
         {
-            using (var con = new MySqlConnection("Server=127.0.0.1;Port=13306;User ID=estock;Password=estock;Database=StockDb"))
+            return Run(sql, nameValues, cmd => cmd.ExecuteNonQuery());
+        }
+
+        /// <summary>Runs a SELECT COUNT(*) with parameters in StockDb.</summary>
+        public static long Count(string sql, params object[] nameValues)
+        {
+            return Run(sql, nameValues, cmd => Convert.ToInt64(cmd.ExecuteScalar()));
+        }
+
+        private static T Run<T>(string sql, object[] nameValues, Func<MySqlCommand, T> execute)
+        {
+            using (var con = new MySqlConnection(Connection))
             {
                 con.Open();
                 var cmd = new MySqlCommand(sql, con);
@@ -78,7 +91,7 @@ namespace eStockApp.Tests
                 {
                     cmd.Parameters.AddWithValue((string)nameValues[i], nameValues[i + 1]);
                 }
-                return cmd.ExecuteNonQuery();
+                return execute(cmd);
             }
         }
     }
