@@ -52,7 +52,7 @@ start_all() {
     fresh=1
   fi
   mariadbd --no-defaults --datadir="$RUN/mysql" --port=13306 --bind-address=127.0.0.1 \
-    --socket="$RUN/mysql.sock" --pid-file="$RUN/mysql.pid" --user=root \
+    --socket="$RUN/mysql.sock" --pid-file="$RUN/mysql.pid" --user=root --skip-name-resolve \
     --character-set-server=utf8mb4 --log-error="$RUN/mysql.log" &
   PIDS+=($!)
   wait_for MariaDB "mariadb-admin --no-defaults --socket=$RUN/mysql.sock ping"
