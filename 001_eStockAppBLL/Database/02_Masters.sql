@@ -4,16 +4,6 @@
 
 DELIMITER $$
 
--- Text to DATETIME: ISO yyyy-MM-dd[THH:mm:ss] or dd/MM/yyyy[ HH:mm:ss]; empty gives NULL.
-CREATE OR REPLACE FUNCTION fnMasters_Date(d VARCHAR(40)) RETURNS DATETIME DETERMINISTIC
-BEGIN
-  SET d = NULLIF(TRIM(d), '');
-  IF d IS NULL THEN RETURN NULL; END IF;
-  IF d LIKE '%/%/% %' THEN RETURN STR_TO_DATE(d, '%d/%m/%Y %H:%i:%s'); END IF;
-  IF d LIKE '%/%/%' THEN RETURN STR_TO_DATE(d, '%d/%m/%Y'); END IF;
-  RETURN CAST(REPLACE(LEFT(d, 19), 'T', ' ') AS DATETIME);
-END$$
-
 CREATE OR REPLACE FUNCTION fnMasters_Dec(x VARCHAR(40)) RETURNS DECIMAL(18,2) DETERMINISTIC
   RETURN CAST(NULLIF(TRIM(x), '') AS DECIMAL(18,2))$$
 
@@ -411,8 +401,8 @@ BEGIN
     l.CreditLimit = fnMasters_Dec(CreditLimit), l.PartyType = PartyType, l.SName = SName,
     l.TDSid = fnMasters_Int(TDSid), l.Bank = Bank, l.BankAdd = BankAdd, l.IFSC = IFSC, l.AccNo = AccNo,
     l.CINno = CINno, l.ShipAdd1 = ShipAdd1, l.ShipAdd2 = ShipAdd2, l.ShipAdd3 = ShipAdd3,
-    l.DailyLimit = fnMasters_Dec(DailyLimit), l.DOB = DATE(fnMasters_Date(DOB)),
-    l.Anniversary = DATE(fnMasters_Date(Anniversary)), l.Membership = Membership, l.Age = fnMasters_Int(Age),
+    l.DailyLimit = fnMasters_Dec(DailyLimit), l.DOB = DATE(fnDate(DOB)),
+    l.Anniversary = DATE(fnDate(Anniversary)), l.Membership = Membership, l.Age = fnMasters_Int(Age),
     l.Gender = Gender, l.Tpoint = fnMasters_Dec(Tpoint), l.Rpoint = fnMasters_Dec(Rpoint),
     l.DiscList = DiscList, l.OPPoint = fnMasters_Dec(OPPoint)
   WHERE l.Acc_Led_code = vId;
@@ -482,7 +472,7 @@ END$$
 -- Team dashboard: each active staff member with the first check-in of that date, if any.
 CREATE OR REPLACE PROCEDURE sp_fetchTeamDashboard(IN `Date` VARCHAR(40))
 BEGIN
-  DECLARE vDate DATE DEFAULT DATE(fnMasters_Date(`Date`));
+  DECLARE vDate DATE DEFAULT DATE(fnDate(`Date`));
   SELECT s.Sid, s.Sname, s.SType, s.MobileNo, vDate AS AttendanceDate,
     IF(a.AttendanceID IS NULL, 0, 1) AS IsPresent, a.AttendanceTime, a.workingPlace, a.WorkingArea, a.City
   FROM tblStaff s
@@ -511,14 +501,14 @@ BEGIN
   IF IFNULL(NULLIF(SchemeId, ''), '0') = '0' THEN
     INSERT INTO tblScheme (SchemeName, StartDate, EndDate, FileName, State, CompId, BranchId,
       CreateUid, CreateDate, EditUid, EditDate)
-    VALUES (SchemeName, DATE(fnMasters_Date(StartDate)), DATE(fnMasters_Date(EndDate)), FileName, State,
-      fnMasters_Int(CompId), fnMasters_Int(BranchId), CreateUid, fnMasters_Date(CreateDate), EditUid,
-      fnMasters_Date(EditDate));
+    VALUES (SchemeName, DATE(fnDate(StartDate)), DATE(fnDate(EndDate)), FileName, State,
+      fnMasters_Int(CompId), fnMasters_Int(BranchId), CreateUid, fnDate(CreateDate), EditUid,
+      fnDate(EditDate));
   ELSE
-    UPDATE tblScheme s SET s.SchemeName = SchemeName, s.StartDate = DATE(fnMasters_Date(StartDate)),
-      s.EndDate = DATE(fnMasters_Date(EndDate)), s.FileName = FileName, s.State = State,
+    UPDATE tblScheme s SET s.SchemeName = SchemeName, s.StartDate = DATE(fnDate(StartDate)),
+      s.EndDate = DATE(fnDate(EndDate)), s.FileName = FileName, s.State = State,
       s.CompId = fnMasters_Int(CompId), s.BranchId = fnMasters_Int(BranchId), s.EditUid = EditUid,
-      s.EditDate = fnMasters_Date(EditDate)
+      s.EditDate = fnDate(EditDate)
     WHERE s.SchemeId = SchemeId;
   END IF;
 END$$
@@ -549,14 +539,14 @@ BEGIN
       TotalVisitTarget, CompId, BranchId, CreateUid, CreateDate, EditUid, EditDate)
     VALUES (StaffName, Designation, fnMasters_Int(ZoneId), fnMasters_Dec(TargetAmt), fnMasters_Int(ExPartyVisit),
       fnMasters_Int(NewPartyVisit), fnMasters_Int(OtherVisit), fnMasters_Int(TotalVisitTarget),
-      fnMasters_Int(CompId), fnMasters_Int(BranchId), CreateUid, fnMasters_Date(CreateDate), EditUid,
-      fnMasters_Date(EditDate));
+      fnMasters_Int(CompId), fnMasters_Int(BranchId), CreateUid, fnDate(CreateDate), EditUid,
+      fnDate(EditDate));
   ELSE
     UPDATE tblTarget t SET t.StaffName = StaffName, t.Designation = Designation, t.ZoneId = fnMasters_Int(ZoneId),
       t.TargetAmt = fnMasters_Dec(TargetAmt), t.ExPartyVisit = fnMasters_Int(ExPartyVisit),
       t.NewPartyVisit = fnMasters_Int(NewPartyVisit), t.OtherVisit = fnMasters_Int(OtherVisit),
       t.TotalVisitTarget = fnMasters_Int(TotalVisitTarget), t.CompId = fnMasters_Int(CompId),
-      t.BranchId = fnMasters_Int(BranchId), t.EditUid = EditUid, t.EditDate = fnMasters_Date(EditDate)
+      t.BranchId = fnMasters_Int(BranchId), t.EditUid = EditUid, t.EditDate = fnDate(EditDate)
     WHERE t.TargetId = TargetId;
   END IF;
 END$$
@@ -578,14 +568,14 @@ BEGIN
     INSERT INTO tblSchool (State, Region, Anchal, Cluster, SchoolCode, Villege, Teacher, Boys, Girls,
       TotalStudent, DonorCode, DonorName, SchoolPeriodFrom, SchoolPeriodTo)
     VALUES (State, Region, Anchal, Cluster, SchoolCode, Villege, Teacher, fnMasters_Int(Boys), fnMasters_Int(Girls),
-      fnMasters_Int(TotalStudent), DonorCode, DonorName, DATE(fnMasters_Date(SchoolPeriodFrom)),
-      DATE(fnMasters_Date(SchoolPeriodTo)));
+      fnMasters_Int(TotalStudent), DonorCode, DonorName, DATE(fnDate(SchoolPeriodFrom)),
+      DATE(fnDate(SchoolPeriodTo)));
   ELSE
     UPDATE tblSchool s SET s.State = State, s.Region = Region, s.Anchal = Anchal, s.Cluster = Cluster,
       s.SchoolCode = SchoolCode, s.Villege = Villege, s.Teacher = Teacher, s.Boys = fnMasters_Int(Boys),
       s.Girls = fnMasters_Int(Girls), s.TotalStudent = fnMasters_Int(TotalStudent), s.DonorCode = DonorCode,
-      s.DonorName = DonorName, s.SchoolPeriodFrom = DATE(fnMasters_Date(SchoolPeriodFrom)),
-      s.SchoolPeriodTo = DATE(fnMasters_Date(SchoolPeriodTo))
+      s.DonorName = DonorName, s.SchoolPeriodFrom = DATE(fnDate(SchoolPeriodFrom)),
+      s.SchoolPeriodTo = DATE(fnDate(SchoolPeriodTo))
     WHERE s.Id = Id;
   END IF;
 END$$
@@ -597,7 +587,7 @@ CREATE OR REPLACE PROCEDURE sp_SaveAttandance(IN DateStamp VARCHAR(40), IN Schoo
 BEGIN
   INSERT INTO tblSchoolAttandance (DateStamp, SchoolCode, AttendanceGirl, AttendanceBoy, ClassStart,
     ClassDuration, SchoolImg, Subject, AnySuggestion, GeoStamp, GeoCode, GeoAddress)
-  VALUES (fnMasters_Date(DateStamp), SchoolCode, fnMasters_Int(AttendanceGirl), fnMasters_Int(AttendanceBoy),
+  VALUES (fnDate(DateStamp), SchoolCode, fnMasters_Int(AttendanceGirl), fnMasters_Int(AttendanceBoy),
     ClassStart, ClassDuration, SchoolImg, Subject, AnySuggestion, GeoStamp, GeoCode, GeoAddress);
 END$$
 
@@ -621,17 +611,17 @@ BEGIN
   IF IFNULL(NULLIF(Id, ''), '0') = '0' THEN
     INSERT INTO tblReadeem (PartyId, ContactNo, EmailId, KittyId, StartDate, RecAmt, Remarks, Status, Mode,
       RefNo, RDate, RAmt, RRemarks, BranchId, CompId, CreateUid, CreateDate, EditUid, EditDate)
-    VALUES (fnMasters_Int(PartyId), ContactNo, EmailId, fnMasters_Int(KittyId), DATE(fnMasters_Date(StartDate)),
-      fnMasters_Dec(RecAmt), Remarks, Status, Mode, RefNo, DATE(fnMasters_Date(RDate)), fnMasters_Dec(RAmt),
-      RRemarks, fnMasters_Int(BranchId), fnMasters_Int(CompId), CreateUid, fnMasters_Date(CreateDate),
-      EditUid, fnMasters_Date(EditDate));
+    VALUES (fnMasters_Int(PartyId), ContactNo, EmailId, fnMasters_Int(KittyId), DATE(fnDate(StartDate)),
+      fnMasters_Dec(RecAmt), Remarks, Status, Mode, RefNo, DATE(fnDate(RDate)), fnMasters_Dec(RAmt),
+      RRemarks, fnMasters_Int(BranchId), fnMasters_Int(CompId), CreateUid, fnDate(CreateDate),
+      EditUid, fnDate(EditDate));
   ELSE
     UPDATE tblReadeem r SET r.PartyId = fnMasters_Int(PartyId), r.ContactNo = ContactNo, r.EmailId = EmailId,
-      r.KittyId = fnMasters_Int(KittyId), r.StartDate = DATE(fnMasters_Date(StartDate)),
+      r.KittyId = fnMasters_Int(KittyId), r.StartDate = DATE(fnDate(StartDate)),
       r.RecAmt = fnMasters_Dec(RecAmt), r.Remarks = Remarks, r.Status = Status, r.Mode = Mode, r.RefNo = RefNo,
-      r.RDate = DATE(fnMasters_Date(RDate)), r.RAmt = fnMasters_Dec(RAmt), r.RRemarks = RRemarks,
+      r.RDate = DATE(fnDate(RDate)), r.RAmt = fnMasters_Dec(RAmt), r.RRemarks = RRemarks,
       r.BranchId = fnMasters_Int(BranchId), r.CompId = fnMasters_Int(CompId), r.EditUid = EditUid,
-      r.EditDate = fnMasters_Date(EditDate)
+      r.EditDate = fnDate(EditDate)
     WHERE r.Id = Id;
   END IF;
 END$$
@@ -666,10 +656,10 @@ BEGIN
   IF IFNULL(NULLIF(Id, ''), '0') = '0' THEN
     INSERT INTO tblFloor (FloorName, Description, BranchId, CompId, CreateUid, CreateDate, EditUid, EditDate)
     VALUES (FloorName, Description, fnMasters_Int(BranchId), fnMasters_Int(CompId), CreateUid,
-      fnMasters_Date(CreateDate), EditUid, fnMasters_Date(EditDate));
+      fnDate(CreateDate), EditUid, fnDate(EditDate));
   ELSE
     UPDATE tblFloor f SET f.FloorName = FloorName, f.Description = Description, f.BranchId = fnMasters_Int(BranchId),
-      f.CompId = fnMasters_Int(CompId), f.EditUid = EditUid, f.EditDate = fnMasters_Date(EditDate)
+      f.CompId = fnMasters_Int(CompId), f.EditUid = EditUid, f.EditDate = fnDate(EditDate)
     WHERE f.Id = Id;
   END IF;
 END$$
@@ -689,12 +679,12 @@ CREATE OR REPLACE PROCEDURE sp_SaveZoneHD(IN ZoneId VARCHAR(20), IN ZoneName VAR
 BEGIN
   IF IFNULL(NULLIF(ZoneId, ''), '0') = '0' THEN
     INSERT INTO tblZoneHD (ZoneName, CompId, BranchId, CreateUid, CreateDate, EditUid, EditDate)
-    VALUES (ZoneName, fnMasters_Int(CompId), fnMasters_Int(BranchId), CreateUid, fnMasters_Date(CreateDate),
-      EditUid, fnMasters_Date(EditDate));
+    VALUES (ZoneName, fnMasters_Int(CompId), fnMasters_Int(BranchId), CreateUid, fnDate(CreateDate),
+      EditUid, fnDate(EditDate));
     SET HdId = LAST_INSERT_ID();
   ELSE
     UPDATE tblZoneHD z SET z.ZoneName = ZoneName, z.CompId = fnMasters_Int(CompId),
-      z.BranchId = fnMasters_Int(BranchId), z.EditUid = EditUid, z.EditDate = fnMasters_Date(EditDate)
+      z.BranchId = fnMasters_Int(BranchId), z.EditUid = EditUid, z.EditDate = fnDate(EditDate)
     WHERE z.ZoneId = ZoneId;
     DELETE d FROM tblZoneDT d WHERE d.ZoneId = ZoneId;
     SET HdId = ZoneId;

@@ -41,12 +41,6 @@ CREATE OR REPLACE TABLE tblVoucherDT (
 
 DELIMITER $$
 
--- A client date: yyyy-MM-dd (optionally with a time) or dd/MM/yyyy; NULL when empty.
-CREATE OR REPLACE FUNCTION fnVoucherDate(d VARCHAR(40)) RETURNS DATE DETERMINISTIC
-RETURN CASE WHEN NULLIF(TRIM(d), '') IS NULL THEN NULL
-            WHEN d LIKE '%/%' THEN STR_TO_DATE(SUBSTRING_INDEX(TRIM(d), ' ', 1), '%d/%m/%Y')
-            ELSE CAST(LEFT(TRIM(d), 10) AS DATE) END$$
-
 -- Inserts a header of kind VT (dated today when no date is sent) and writes its ID back to OrderID.
 CREATE OR REPLACE PROCEDURE trn_SaveVoucherHD(IN VT VARCHAR(3), IN PartyID VARCHAR(20), IN OrderDate VARCHAR(40),
   IN DelivryDate VARCHAR(40), IN CustomerName VARCHAR(100), IN BillingAdd VARCHAR(250), IN TotalQty VARCHAR(30),
@@ -56,7 +50,7 @@ CREATE OR REPLACE PROCEDURE trn_SaveVoucherHD(IN VT VARCHAR(3), IN PartyID VARCH
 BEGIN
   INSERT INTO tblVoucherHD (VType, ODate, ODDate, DebitAcc, Name, Address, TotalQty, Discount, GrossAmt, TaxAmt, NetAmt,
     Cash, CCAmt, ChqAmt, Balance, Staff, CreateUid)
-  VALUES (VT, IFNULL(fnVoucherDate(OrderDate), CURDATE()), fnVoucherDate(DelivryDate), NULLIF(PartyID, ''), CustomerName,
+  VALUES (VT, IFNULL(DATE(fnDate(OrderDate)), CURDATE()), DATE(fnDate(DelivryDate)), NULLIF(PartyID, ''), CustomerName,
     BillingAdd, NULLIF(TotalQty, ''), NULLIF(Discount, ''), NULLIF(GrossAmt, ''), NULLIF(TaxAmt, ''), NULLIF(NetAmt, ''),
     NULLIF(Cash, ''), NULLIF(CCAmt, ''), NULLIF(ChqAmt, ''), NULLIF(Balance, ''), NULLIF(StaffID, ''), NULLIF(CreateUid, ''));
   SET OrderID = LAST_INSERT_ID();
@@ -84,8 +78,8 @@ BEGIN
   FROM tblVoucherHD h
   WHERE h.VType = VT
     AND (NULLIF(Id, '') IS NULL OR h.ID = Id)
-    AND (fnVoucherDate(FromDate) IS NULL OR h.ODate >= fnVoucherDate(FromDate))
-    AND (fnVoucherDate(ToDate) IS NULL OR h.ODate <= fnVoucherDate(ToDate))
+    AND (DATE(fnDate(FromDate)) IS NULL OR h.ODate >= DATE(fnDate(FromDate)))
+    AND (DATE(fnDate(ToDate)) IS NULL OR h.ODate <= DATE(fnDate(ToDate)))
   ORDER BY h.ODate, h.ID;
 END$$
 

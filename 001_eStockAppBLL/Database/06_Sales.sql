@@ -88,14 +88,6 @@ CREATE OR REPLACE VIEW vwSalesInvoiceData AS
 
 DELIMITER $$
 
--- yyyy-MM-dd (optionally with a time) or dd/MM/yyyy; NULL when empty.
-CREATE OR REPLACE FUNCTION fnSalesDate(d VARCHAR(30)) RETURNS DATE DETERMINISTIC
-RETURN CASE
-  WHEN NULLIF(TRIM(d), '') IS NULL THEN NULL
-  WHEN d LIKE '%/%/%' THEN STR_TO_DATE(SUBSTRING_INDEX(TRIM(d), ' ', 1), '%d/%m/%Y')
-  ELSE CAST(SUBSTRING_INDEX(SUBSTRING_INDEX(TRIM(d), 'T', 1), ' ', 1) AS DATE)
-END$$
-
 -- Both save routes call this, each with its own subset of the parameters; the order date is today when not sent.
 CREATE OR REPLACE PROCEDURE sp_savetblOrderHD(
   IN PartyID VARCHAR(20), IN OrderDate VARCHAR(30), IN DelivryDate VARCHAR(30), IN CustomerName VARCHAR(150),
@@ -106,7 +98,7 @@ CREATE OR REPLACE PROCEDURE sp_savetblOrderHD(
 BEGIN
   INSERT INTO tblOrderHD (DebitAcc, ODate, ODDate, Name, Address, TotalQty, GrossAmt, Discount, TaxAmt, NetAmt,
                           Cash, CardId, CCAmt, ChqId, ChqAmt, Balance, Staff, CreateUid, CreateDate)
-  VALUES (CAST(NULLIF(PartyID, '') AS INT), IFNULL(fnSalesDate(OrderDate), CURDATE()), fnSalesDate(DelivryDate),
+  VALUES (CAST(NULLIF(PartyID, '') AS INT), IFNULL(DATE(fnDate(OrderDate)), CURDATE()), DATE(fnDate(DelivryDate)),
           CustomerName, BillingAdd, CAST(NULLIF(TotalQty, '') AS DECIMAL(18,3)), CAST(NULLIF(GrossAmt, '') AS DECIMAL(18,2)),
           CAST(NULLIF(Discount, '') AS DECIMAL(18,2)), CAST(NULLIF(TaxAmt, '') AS DECIMAL(18,2)),
           CAST(NULLIF(NetAmt, '') AS DECIMAL(18,2)), CAST(NULLIF(Cash, '') AS DECIMAL(18,2)), NULLIF(CardId, ''),
@@ -132,7 +124,7 @@ BEGIN
          h.Discount, h.TaxAmt, h.NetAmt, h.Cash, h.CardId, h.CCAmt, h.ChqId, h.ChqAmt, h.Balance,
          h.Staff AS StaffID, s.Sname AS StaffName, h.CreateUid, h.CreateDate
   FROM tblOrderHD h LEFT JOIN tblStaff s ON s.Sid = h.Staff
-  WHERE h.ODate >= IFNULL(fnSalesDate(FromDate), h.ODate) AND h.ODate <= IFNULL(fnSalesDate(ToDate), h.ODate)
+  WHERE h.ODate >= IFNULL(DATE(fnDate(FromDate)), h.ODate) AND h.ODate <= IFNULL(DATE(fnDate(ToDate)), h.ODate)
   ORDER BY h.ODate, h.ID;
 END$$
 
@@ -184,7 +176,7 @@ BEGIN
          NULL AS Field3, NULL AS FieldType4, NULL AS Field4, NULL AS Points, NULL AS Redeem, NULL AS PointRate,
          NULL AS PointValue
   FROM tblOrderHD h LEFT JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
-  WHERE h.ODate >= IFNULL(fnSalesDate(FromDate), h.ODate) AND h.ODate <= IFNULL(fnSalesDate(ToDate), h.ODate)
+  WHERE h.ODate >= IFNULL(DATE(fnDate(FromDate)), h.ODate) AND h.ODate <= IFNULL(DATE(fnDate(ToDate)), h.ODate)
   ORDER BY h.ODate, h.ID;
 END$$
 
@@ -211,7 +203,7 @@ BEGIN
   FROM tblOrderHD h
   JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
   JOIN tblState st ON st.StateCode = LPAD(TRIM(p.State), 2, '0')
-  WHERE h.ODate >= IFNULL(fnSalesDate(SDate), h.ODate) AND h.ODate <= IFNULL(fnSalesDate(EDate), h.ODate)
+  WHERE h.ODate >= IFNULL(DATE(fnDate(SDate)), h.ODate) AND h.ODate <= IFNULL(DATE(fnDate(EDate)), h.ODate)
   GROUP BY st.StateCode, st.StateName
   ORDER BY st.StateName;
 END$$
@@ -223,7 +215,7 @@ BEGIN
   FROM tblOrderHD h
   JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
   WHERE LPAD(TRIM(p.State), 2, '0') = LPAD(TRIM(StateId), 2, '0')
-    AND h.ODate >= IFNULL(fnSalesDate(SDate), h.ODate) AND h.ODate <= IFNULL(fnSalesDate(EDate), h.ODate)
+    AND h.ODate >= IFNULL(DATE(fnDate(SDate)), h.ODate) AND h.ODate <= IFNULL(DATE(fnDate(EDate)), h.ODate)
   GROUP BY p.Acc_Led_code, p.Acc_Led_Name, p.addr1, p.mobile
   ORDER BY p.Acc_Led_Name;
 END$$
@@ -231,12 +223,12 @@ END$$
 -- One day's sales totals.
 CREATE OR REPLACE PROCEDURE sp_fetchDailySummary(IN `Date` VARCHAR(30))
 BEGIN
-  SELECT fnSalesDate(`Date`) AS StartDate, COUNT(*) AS Bills, IFNULL(SUM(h.TotalQty), 0) AS TotalQty,
+  SELECT DATE(fnDate(`Date`)) AS StartDate, COUNT(*) AS Bills, IFNULL(SUM(h.TotalQty), 0) AS TotalQty,
          IFNULL(SUM(h.GrossAmt), 0) AS GrossAmt, IFNULL(SUM(h.Discount), 0) AS Discount, IFNULL(SUM(h.TaxAmt), 0) AS TaxAmt,
          IFNULL(SUM(h.NetAmt), 0) AS NetAmt, IFNULL(SUM(h.Cash), 0) AS Cash, IFNULL(SUM(h.CCAmt), 0) AS CCAmt,
          IFNULL(SUM(h.ChqAmt), 0) AS ChqAmt, IFNULL(SUM(h.Balance), 0) AS Balance
   FROM tblOrderHD h
-  WHERE h.ODate = fnSalesDate(`Date`);
+  WHERE h.ODate = DATE(fnDate(`Date`));
 END$$
 
 -- One month's sales totals.
@@ -260,13 +252,13 @@ BEGIN
   IF IFNULL(NULLIF(InvoiceID, ''), '0') = '0' THEN
     INSERT INTO tblInvoiceData (InvoiceDate, DealerID, RetailerID, InvoiceNo, InvoiceAmount, ItemQty, Remarks,
                                 InvoicePath, CreatedBy, CreatedOn)
-    VALUES (fnSalesDate(InvoiceDate), CAST(NULLIF(DealerID, '') AS INT), NULLIF(RetailerID, ''), InvoiceNo,
+    VALUES (DATE(fnDate(InvoiceDate)), CAST(NULLIF(DealerID, '') AS INT), NULLIF(RetailerID, ''), InvoiceNo,
             CAST(NULLIF(InvoiceAmount, '') AS DECIMAL(18,2)), CAST(NULLIF(ItemQty, '') AS INT), Remarks, ImagePath,
             CAST(NULLIF(UserID, '') AS INT), NOW());
     SET InvoiceID_temp = LAST_INSERT_ID();
   ELSE
     UPDATE tblInvoiceData v
-    SET v.InvoiceDate = fnSalesDate(InvoiceDate), v.DealerID = CAST(NULLIF(DealerID, '') AS INT),
+    SET v.InvoiceDate = DATE(fnDate(InvoiceDate)), v.DealerID = CAST(NULLIF(DealerID, '') AS INT),
         v.RetailerID = NULLIF(RetailerID, ''), v.InvoiceNo = InvoiceNo,
         v.InvoiceAmount = CAST(NULLIF(InvoiceAmount, '') AS DECIMAL(18,2)), v.ItemQty = CAST(NULLIF(ItemQty, '') AS INT),
         v.Remarks = Remarks, v.InvoicePath = ImagePath, v.UpdatedBy = CAST(NULLIF(UserID, '') AS INT), v.UpdatedOn = NOW()
@@ -285,7 +277,7 @@ CREATE OR REPLACE PROCEDURE sp_FetchInvoiceData_DateRange(IN RetailerID VARCHAR(
 BEGIN
   SELECT v.* FROM vwSalesInvoiceData v
   WHERE v.RetailerID = RetailerID
-    AND v.InvoiceDate >= IFNULL(fnSalesDate(FromDate), v.InvoiceDate) AND v.InvoiceDate <= IFNULL(fnSalesDate(ToDate), v.InvoiceDate)
+    AND v.InvoiceDate >= IFNULL(DATE(fnDate(FromDate)), v.InvoiceDate) AND v.InvoiceDate <= IFNULL(DATE(fnDate(ToDate)), v.InvoiceDate)
   ORDER BY v.InvoiceDate, v.InvoiceID;
 END$$
 
@@ -318,7 +310,7 @@ END$$
 CREATE OR REPLACE PROCEDURE sp_fetchAttendance_EmpID(IN EmpID VARCHAR(20), IN AttendanceDate VARCHAR(30))
 BEGIN
   SELECT a.* FROM tblAttendance a
-  WHERE a.EmpID = EmpID AND a.AttendanceDate = fnSalesDate(AttendanceDate)
+  WHERE a.EmpID = EmpID AND a.AttendanceDate = DATE(fnDate(AttendanceDate))
   ORDER BY a.AttendanceTime;
 END$$
 
@@ -326,8 +318,8 @@ END$$
 CREATE OR REPLACE PROCEDURE sp_fetchEmployeeAttendance(IN FromDate VARCHAR(30), IN ToDate VARCHAR(30))
 BEGIN
   SELECT a.* FROM tblAttendance a
-  WHERE a.AttendanceDate >= IFNULL(fnSalesDate(FromDate), a.AttendanceDate)
-    AND a.AttendanceDate <= IFNULL(fnSalesDate(ToDate), a.AttendanceDate)
+  WHERE a.AttendanceDate >= IFNULL(DATE(fnDate(FromDate)), a.AttendanceDate)
+    AND a.AttendanceDate <= IFNULL(DATE(fnDate(ToDate)), a.AttendanceDate)
   ORDER BY a.AttendanceDate, a.AttendanceTime, a.AttendanceID;
 END$$
 

@@ -106,15 +106,6 @@ CREATE OR REPLACE TABLE tblSystemRate (
 
 DELIMITER $$
 
--- A client date/time: yyyy-MM-dd (a time part after a space or T is kept) or dd/MM/yyyy; empty gives NULL.
-CREATE OR REPLACE FUNCTION fnKittyDate(d VARCHAR(30)) RETURNS DATETIME DETERMINISTIC
-BEGIN
-  SET d = NULLIF(TRIM(d), '');
-  IF d IS NULL THEN RETURN NULL; END IF;
-  IF d LIKE '%/%' THEN RETURN STR_TO_DATE(LEFT(d, 10), '%d/%m/%Y'); END IF;
-  RETURN CAST(REPLACE(d, 'T', ' ') AS DATETIME);
-END$$
-
 -- The KId of a kitty given its KId or its name; NULL when there is no such kitty.
 CREATE OR REPLACE FUNCTION fnKittyKey(k VARCHAR(100)) RETURNS INT READS SQL DATA
 BEGIN
@@ -159,11 +150,11 @@ CREATE OR REPLACE PROCEDURE sp_SavetblKittyMaster(IN KId VARCHAR(20), IN KittyNa
 BEGIN
   IF IFNULL(NULLIF(KId, ''), '0') = '0' THEN
     INSERT INTO tblKittyMaster (KittyName, SDate, EDate, Duration, Installment, TValue, Remarks)
-    VALUES (KittyName, DATE(fnKittyDate(SDate)), DATE(fnKittyDate(EDate)), CAST(NULLIF(Duration, '') AS SIGNED),
+    VALUES (KittyName, DATE(fnDate(SDate)), DATE(fnDate(EDate)), CAST(NULLIF(Duration, '') AS SIGNED),
       CAST(NULLIF(Installment, '') AS DECIMAL(18,2)), CAST(NULLIF(TValue, '') AS DECIMAL(18,2)), Remarks);
   ELSE
-    UPDATE tblKittyMaster k SET k.KittyName = KittyName, k.SDate = DATE(fnKittyDate(SDate)),
-      k.EDate = DATE(fnKittyDate(EDate)), k.Duration = CAST(NULLIF(Duration, '') AS SIGNED),
+    UPDATE tblKittyMaster k SET k.KittyName = KittyName, k.SDate = DATE(fnDate(SDate)),
+      k.EDate = DATE(fnDate(EDate)), k.Duration = CAST(NULLIF(Duration, '') AS SIGNED),
       k.Installment = CAST(NULLIF(Installment, '') AS DECIMAL(18,2)),
       k.TValue = CAST(NULLIF(TValue, '') AS DECIMAL(18,2)), k.Remarks = Remarks
     WHERE k.KId = KId;
@@ -195,8 +186,8 @@ BEGIN
   END IF;
   INSERT INTO tblKittyMain (KId, SDate, EDate, Party, PartyID, Value, Code, IsAdjusted, Draw, AdjDate, InvoiceNo,
     ActualKittyAmt, KittyAmt)
-  VALUES (vKId, DATE(fnKittyDate(SDate)), DATE(fnKittyDate(EDate)), Party, CAST(NULLIF(PartyID, '') AS SIGNED),
-    CAST(NULLIF(Value, '') AS DECIMAL(18,2)), NULLIF(TRIM(Code), ''), IsAdjusted, Draw, DATE(fnKittyDate(AdjDate)),
+  VALUES (vKId, DATE(fnDate(SDate)), DATE(fnDate(EDate)), Party, CAST(NULLIF(PartyID, '') AS SIGNED),
+    CAST(NULLIF(Value, '') AS DECIMAL(18,2)), NULLIF(TRIM(Code), ''), IsAdjusted, Draw, DATE(fnDate(AdjDate)),
     InvoiceNo, CAST(NULLIF(ActualKittyAmt, '') AS DECIMAL(18,2)), CAST(NULLIF(KittyAmt, '') AS DECIMAL(18,2)));
 END$$
 
@@ -266,20 +257,20 @@ BEGIN
     INSERT INTO tblKittyHD (Kittyid, Customerid, PartyKittyId, Date, Name, Add1, Add2, Add3, Mobile, Amount, CCid,
       CCAmt, Online, ChqAmt, CashAmt, CreateUid, CreateDate, EditUid, EditDate)
     VALUES (CAST(NULLIF(Kittyid, '') AS SIGNED), CAST(NULLIF(Customerid, '') AS SIGNED),
-      CAST(NULLIF(PartyKittyId, '') AS SIGNED), IFNULL(DATE(fnKittyDate(Date)), CURDATE()), Name, Add1, Add2, Add3,
+      CAST(NULLIF(PartyKittyId, '') AS SIGNED), IFNULL(DATE(fnDate(Date)), CURDATE()), Name, Add1, Add2, Add3,
       Mobile, CAST(NULLIF(Amount, '') AS DECIMAL(18,2)), CCid, CAST(NULLIF(CCAmt, '') AS DECIMAL(18,2)),
       CAST(NULLIF(Online, '') AS DECIMAL(18,2)), CAST(NULLIF(ChqAmt, '') AS DECIMAL(18,2)),
-      CAST(NULLIF(CashAmt, '') AS DECIMAL(18,2)), CreateUid, IFNULL(fnKittyDate(CreateDate), NOW()), EditUid,
-      fnKittyDate(EditDate));
+      CAST(NULLIF(CashAmt, '') AS DECIMAL(18,2)), CreateUid, IFNULL(fnDate(CreateDate), NOW()), EditUid,
+      fnDate(EditDate));
     SET HdId = LAST_INSERT_ID();
   ELSE
     UPDATE tblKittyHD h SET h.Kittyid = CAST(NULLIF(Kittyid, '') AS SIGNED),
       h.Customerid = CAST(NULLIF(Customerid, '') AS SIGNED), h.PartyKittyId = CAST(NULLIF(PartyKittyId, '') AS SIGNED),
-      h.Date = IFNULL(DATE(fnKittyDate(Date)), h.Date), h.Name = Name, h.Add1 = Add1, h.Add2 = Add2, h.Add3 = Add3,
+      h.Date = IFNULL(DATE(fnDate(Date)), h.Date), h.Name = Name, h.Add1 = Add1, h.Add2 = Add2, h.Add3 = Add3,
       h.Mobile = Mobile, h.Amount = CAST(NULLIF(Amount, '') AS DECIMAL(18,2)), h.CCid = CCid,
       h.CCAmt = CAST(NULLIF(CCAmt, '') AS DECIMAL(18,2)), h.Online = CAST(NULLIF(Online, '') AS DECIMAL(18,2)),
       h.ChqAmt = CAST(NULLIF(ChqAmt, '') AS DECIMAL(18,2)), h.CashAmt = CAST(NULLIF(CashAmt, '') AS DECIMAL(18,2)),
-      h.EditUid = EditUid, h.EditDate = IFNULL(fnKittyDate(EditDate), NOW())
+      h.EditUid = EditUid, h.EditDate = IFNULL(fnDate(EditDate), NOW())
     WHERE h.id = id;
     DELETE d FROM tblKittyDT d WHERE d.HDid = id;
     DELETE b FROM tblKittyBank b WHERE b.HDid = id;

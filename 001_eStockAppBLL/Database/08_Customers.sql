@@ -178,7 +178,7 @@ BEGIN
 END$$
 
 -- ---------------------------------------------------------------- kitty members, passbook, daily balance
--- These read the kitty tables of 07_Kitty.sql and use its fnKittyKey (KId or name) and fnKittyDate.
+-- These read the kitty tables of 07_Kitty.sql and use its fnKittyKey (KId or name).
 
 -- The customers of a kitty (Kid, which the DAL fills from Cid), one row per member code; every member when empty.
 CREATE OR REPLACE PROCEDURE sp_FatchKittyCustomer(IN Kid VARCHAR(100))
@@ -208,8 +208,8 @@ END$$
 -- Per kitty (one, or all when KId is empty): collected before SDate, received from SDate to EDate, and the balance at EDate.
 CREATE OR REPLACE PROCEDURE sp_FetchDayWiseBalance(IN SDate VARCHAR(30), IN EDate VARCHAR(30), IN KId VARCHAR(100))
 BEGIN
-  DECLARE sd DATE DEFAULT DATE(fnKittyDate(SDate));
-  DECLARE ed DATE DEFAULT DATE(fnKittyDate(EDate));
+  DECLARE sd DATE DEFAULT DATE(fnDate(SDate));
+  DECLARE ed DATE DEFAULT DATE(fnDate(EDate));
   SELECT k.KId, k.KittyName, DATE_FORMAT(sd, '%Y-%m-%d') AS SDate, DATE_FORMAT(ed, '%Y-%m-%d') AS EDate,
     IFNULL(SUM(CASE WHEN h.Date < sd THEN h.Amount END), 0) AS OpeningBalance,
     IFNULL(SUM(CASE WHEN sd IS NULL OR h.Date >= sd THEN h.Amount END), 0) AS Received,

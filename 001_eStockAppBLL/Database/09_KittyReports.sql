@@ -5,15 +5,6 @@
 
 DELIMITER $$
 
--- A client date: yyyy-MM-dd (a time part after a space or T is dropped) or dd/MM/yyyy; empty gives NULL.
-CREATE OR REPLACE FUNCTION fnKittyReportDate(d VARCHAR(30)) RETURNS DATE DETERMINISTIC
-BEGIN
-  SET d = NULLIF(TRIM(d), '');
-  IF d IS NULL THEN RETURN NULL; END IF;
-  IF d LIKE '%/%' THEN RETURN STR_TO_DATE(LEFT(d, 10), '%d/%m/%Y'); END IF;
-  RETURN CAST(LEFT(d, 10) AS DATE);
-END$$
-
 -- What each member paid by each mode towards instalment month MonthId; a payment covering several
 -- months shares each of its mode lines among them in proportion to its month lines.
 CREATE OR REPLACE PROCEDURE Sp_FetchKittyWisePayment(IN Kid VARCHAR(20), IN MonthId VARCHAR(20))
@@ -69,8 +60,8 @@ END$$
 -- its enrolment date, else the kitty's start.
 CREATE OR REPLACE PROCEDURE Sp_FetchKittyWiseMember(IN SDate VARCHAR(30), IN EDate VARCHAR(30))
 BEGIN
-  DECLARE vS DATE DEFAULT fnKittyReportDate(SDate);
-  DECLARE vE DATE DEFAULT fnKittyReportDate(EDate);
+  DECLARE vS DATE DEFAULT DATE(fnDate(SDate));
+  DECLARE vE DATE DEFAULT DATE(fnDate(EDate));
   SELECT k.KittyName, COUNT(DISTINCT m.PartyID) AS NoOfCustomer
   FROM tblKittyMain m JOIN tblKittyMaster k ON k.KId = m.KId
   WHERE (vS IS NULL OR IFNULL(m.SDate, k.SDate) >= vS) AND (vE IS NULL OR IFNULL(m.SDate, k.SDate) <= vE)
@@ -81,7 +72,7 @@ END$$
 -- The collections of day Date (today when empty), all kitties, by payment mode.
 CREATE OR REPLACE PROCEDURE Sp_FetchTodayPaymentModeWise(IN Date VARCHAR(30))
 BEGIN
-  DECLARE vD DATE DEFAULT IFNULL(fnKittyReportDate(Date), CURDATE());
+  DECLARE vD DATE DEFAULT IFNULL(DATE(fnDate(Date)), CURDATE());
   SELECT b.PaymentType, SUM(b.Amt) AS Amt
   FROM tblKittyBank b JOIN tblKittyHD h ON h.id = b.HDid
   WHERE h.Date = vD
@@ -92,8 +83,8 @@ END$$
 -- The kitty's collections from SDate to EDate (both included) by payment mode.
 CREATE OR REPLACE PROCEDURE Sp_FetchPaymentModeWise(IN Kid VARCHAR(20), IN SDate VARCHAR(30), IN EDate VARCHAR(30))
 BEGIN
-  DECLARE vS DATE DEFAULT fnKittyReportDate(SDate);
-  DECLARE vE DATE DEFAULT fnKittyReportDate(EDate);
+  DECLARE vS DATE DEFAULT DATE(fnDate(SDate));
+  DECLARE vE DATE DEFAULT DATE(fnDate(EDate));
   SELECT b.PaymentType, SUM(b.Amt) AS Amt
   FROM tblKittyBank b JOIN tblKittyHD h ON h.id = b.HDid
   WHERE (NULLIF(Kid, '') IS NULL OR h.Kittyid = Kid) AND (vS IS NULL OR h.Date >= vS) AND (vE IS NULL OR h.Date <= vE)
