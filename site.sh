@@ -84,6 +84,9 @@ http {
     listen 127.0.0.1:8080;
     root $SITE;
     fastcgi_read_timeout 300s;
+    location /Adminapi/Images/ {
+      alias $SITE/Images/;
+    }
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_param PATH_INFO "";

@@ -366,7 +366,8 @@ END$$
 
 -- Ledger accounts (parties and vendors) ------------------------------------------------------
 
--- Inserts when Acc_LedCode is empty or 0, else updates that ledger, with every field as given.
+-- Inserts when Acc_LedCode is empty or 0, else updates that ledger, with every field as given; a
+-- new ledger whose fields are refused is removed again, so a refused save leaves nothing.
 CREATE OR REPLACE PROCEDURE sp_SaveParty(IN Acc_LedCode VARCHAR(20), IN Acc_Led_Name VARCHAR(150),
   IN Acc_Led_Prefix VARCHAR(20), IN Acc_Group_code VARCHAR(20), IN OpeningBalance VARCHAR(40),
   IN balancetype VARCHAR(10), IN CreditAmt VARCHAR(40), IN DebitAmt VARCHAR(40), IN addr1 VARCHAR(250),
@@ -384,9 +385,11 @@ CREATE OR REPLACE PROCEDURE sp_SaveParty(IN Acc_LedCode VARCHAR(20), IN Acc_Led_
   IN OPPoint VARCHAR(40))
 BEGIN
   DECLARE vId INT DEFAULT fnMasters_Int(Acc_LedCode);
+  DECLARE vNew INT;
+  DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN DELETE l FROM tblAccLedger l WHERE l.Acc_Led_code = vNew; RESIGNAL; END;
   IF IFNULL(vId, 0) = 0 THEN
     INSERT INTO tblAccLedger (Acc_Led_Name) VALUES (Acc_Led_Name);
-    SET vId = LAST_INSERT_ID();
+    SET vId = LAST_INSERT_ID(), vNew = vId;
   END IF;
   UPDATE tblAccLedger l SET l.Acc_Led_Name = Acc_Led_Name, l.Acc_Led_Prefix = Acc_Led_Prefix,
     l.Acc_Group_code = fnMasters_Int(Acc_Group_code), l.OpeningBalance = fnMasters_Dec(OpeningBalance),
@@ -672,7 +675,7 @@ END$$
 -- Zones (header and areas; dalZone.SaveZone runs HD then DT in one transaction) ---------------
 
 -- Inserts when ZoneId is empty or 0, else updates it and clears its areas (the caller sends
--- them all again); the zone's id goes back in HdId.
+-- them all again), refusing a zone that does not exist; the zone's id goes back in HdId.
 CREATE OR REPLACE PROCEDURE sp_SaveZoneHD(IN ZoneId VARCHAR(20), IN ZoneName VARCHAR(100), IN CompId VARCHAR(20),
   IN BranchId VARCHAR(20), IN CreateUid VARCHAR(50), IN CreateDate VARCHAR(40), IN EditUid VARCHAR(50),
   IN EditDate VARCHAR(40), INOUT HdId VARCHAR(50))
@@ -683,6 +686,7 @@ BEGIN
       EditUid, fnDate(EditDate));
     SET HdId = LAST_INSERT_ID();
   ELSE
+    IF NOT EXISTS (SELECT 1 FROM tblZoneHD z WHERE z.ZoneId = ZoneId) THEN SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Zone not found'; END IF;
     UPDATE tblZoneHD z SET z.ZoneName = ZoneName, z.CompId = fnMasters_Int(CompId),
       z.BranchId = fnMasters_Int(BranchId), z.EditUid = EditUid, z.EditDate = fnDate(EditDate)
     WHERE z.ZoneId = ZoneId;

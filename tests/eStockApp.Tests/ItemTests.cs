@@ -90,7 +90,7 @@ namespace eStockApp.Tests
             string name = stored.Substring("Adminapi/Images/Item/".Length);
             Assert.EndsWith(fileName + ".jpeg", name);
             Assert.Equal(image, File.ReadAllBytes(Path.Combine(Site.RunFolder, "..", "002_eStockAppAPIControllers", "Images", "Item", name)));
-            Assert.Equal(image, Site.Http.GetByteArrayAsync("Images/Item/" + name).Result);
+            Assert.Equal(image, Site.Http.GetByteArrayAsync(stored).Result);
 
             // An update without a file keeps the stored image.
             response = Upload(tag + " wide", tag, null, null, (int)row["Item_Id"], "update");

@@ -92,6 +92,11 @@ namespace eStockApp.Tests
 
             Site.Post("api/AccLedger/DeleteParty", new { Acc_Led_code = (string)parties[0]["Acc_Led_code"] });
             Assert.Equal(new[] { p2 }, Site.Post("api/AccLedger/fetchParty_Search", new { AliasName = alias }).Select(p => (string)p["Acc_Led_Name"]));
+
+            // a refused new ledger (an impossible date, a balance with a comma) leaves no row
+            Site.Refused("api/AccLedger/SaveParty", new { Acc_Led_code = "", Acc_Led_Name = p1, AliasName = alias, DOB = "31/02/2020" });
+            Site.Refused("api/AccLedger/SaveParty", Ledger("", p1, "26", alias, "1,500"));
+            Assert.Equal(0, Site.Count("SELECT COUNT(*) FROM tblAccLedger WHERE Acc_Led_Name = @n", "@n", p1));
         }
 
         [Fact]
@@ -219,6 +224,10 @@ namespace eStockApp.Tests
 
             Assert.Equal("", dal.DeleteZoneHD(new clsZoneHD { ZoneId = zone.ZoneId }));
             Assert.Null(find());
+            Assert.Equal(0, Site.Count("SELECT COUNT(*) FROM tblZoneDT WHERE ZoneId = @z", "@z", zone.ZoneId));
+
+            // a zone that no longer exists is refused and gets no areas
+            Assert.Contains("Zone not found", Assert.ThrowsAny<Exception>(() => dal.SaveZone(new clsZoneHD { ZoneId = zone.ZoneId, ZoneName = name, ZoneDT = Areas("Saket") })).Message);
             Assert.Equal(0, Site.Count("SELECT COUNT(*) FROM tblZoneDT WHERE ZoneId = @z", "@z", zone.ZoneId));
         }
 
