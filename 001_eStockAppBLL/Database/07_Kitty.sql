@@ -204,23 +204,31 @@ BEGIN
   WHERE m.ID = LAST_INSERT_ID();
 END$$
 
--- One row per kitty that has members (ID = its KId), with the kitty fields of its latest member row.
+-- One row per kitty that has members (ID = its KId), each kitty field the latest non-empty one of its member rows.
 CREATE OR REPLACE PROCEDURE sp_FatchKittyMainHd(IN Kid VARCHAR(100))
 BEGIN
-  SELECT m.KId AS ID, k.KittyName AS kittyName, DATE_FORMAT(m.SDate, '%Y-%m-%d') AS SDate,
-    DATE_FORMAT(m.EDate, '%Y-%m-%d') AS EDate, m.IsAdjusted, m.Draw, DATE_FORMAT(m.AdjDate, '%Y-%m-%d') AS AdjDate,
-    m.InvoiceNo, m.ActualKittyAmt, m.KittyAmt
+  SELECT m.KId AS ID, k.KittyName AS kittyName,
+    DATE_FORMAT((SELECT x.SDate FROM tblKittyMain x WHERE x.KId = m.KId AND x.SDate IS NOT NULL ORDER BY x.ID DESC LIMIT 1), '%Y-%m-%d') AS SDate,
+    DATE_FORMAT((SELECT x.EDate FROM tblKittyMain x WHERE x.KId = m.KId AND x.EDate IS NOT NULL ORDER BY x.ID DESC LIMIT 1), '%Y-%m-%d') AS EDate,
+    (SELECT x.IsAdjusted FROM tblKittyMain x WHERE x.KId = m.KId AND x.IsAdjusted <> '' ORDER BY x.ID DESC LIMIT 1) AS IsAdjusted,
+    (SELECT x.Draw FROM tblKittyMain x WHERE x.KId = m.KId AND x.Draw <> '' ORDER BY x.ID DESC LIMIT 1) AS Draw,
+    DATE_FORMAT((SELECT x.AdjDate FROM tblKittyMain x WHERE x.KId = m.KId AND x.AdjDate IS NOT NULL ORDER BY x.ID DESC LIMIT 1), '%Y-%m-%d') AS AdjDate,
+    (SELECT x.InvoiceNo FROM tblKittyMain x WHERE x.KId = m.KId AND x.InvoiceNo <> '' ORDER BY x.ID DESC LIMIT 1) AS InvoiceNo,
+    (SELECT x.ActualKittyAmt FROM tblKittyMain x WHERE x.KId = m.KId AND x.ActualKittyAmt IS NOT NULL ORDER BY x.ID DESC LIMIT 1) AS ActualKittyAmt,
+    (SELECT x.KittyAmt FROM tblKittyMain x WHERE x.KId = m.KId AND x.KittyAmt IS NOT NULL ORDER BY x.ID DESC LIMIT 1) AS KittyAmt
   FROM tblKittyMain m JOIN tblKittyMaster k ON k.KId = m.KId
   WHERE m.ID = (SELECT MAX(x.ID) FROM tblKittyMain x WHERE x.KId = m.KId)
     AND (NULLIF(Kid, '') IS NULL OR m.KId = fnKittyKey(Kid))
   ORDER BY m.KId;
 END$$
 
--- The members of a kitty; IsPayment Y when the customer has paid anything into it.
+-- The members of a kitty; IsPayment Y when a payment was made for that member row (PartyKittyId; a payment
+-- naming none counts for the customer's first member row in the kitty).
 CREATE OR REPLACE PROCEDURE sp_FatchKittyMainDT(IN Kid VARCHAR(100))
 BEGIN
   SELECT m.PartyID, m.Party, m.Value, m.Code,
-    IF(EXISTS (SELECT 1 FROM tblKittyHD h WHERE h.Kittyid = m.KId AND h.Customerid = m.PartyID), 'Y', 'N') AS IsPayment
+    IF(EXISTS (SELECT 1 FROM tblKittyHD h WHERE h.Kittyid = m.KId AND h.Customerid = m.PartyID AND IFNULL(NULLIF(h.PartyKittyId, 0),
+      (SELECT MIN(f.ID) FROM tblKittyMain f WHERE f.KId = m.KId AND f.PartyID = m.PartyID)) = m.ID), 'Y', 'N') AS IsPayment
   FROM tblKittyMain m
   WHERE m.KId = fnKittyKey(Kid)
   ORDER BY m.ID;
@@ -246,7 +254,7 @@ END$$
 -- ---------------------------------------------------------------- payments (dalKitty)
 
 -- Inserts a payment header when id is empty or 0, else updates it and drops its lines (the DAL
--- sends them again); HdId gets the header id.
+-- sends them again); an unknown id is refused; HdId gets the header id.
 CREATE OR REPLACE PROCEDURE sp_SavetblKittyHD(IN id VARCHAR(20), IN Kittyid VARCHAR(20), IN Customerid VARCHAR(20),
   IN PartyKittyId VARCHAR(20), IN Date VARCHAR(30), IN Name VARCHAR(150), IN Add1 VARCHAR(150), IN Add2 VARCHAR(150),
   IN Add3 VARCHAR(150), IN Mobile VARCHAR(15), IN Amount VARCHAR(20), IN CCid VARCHAR(50), IN CCAmt VARCHAR(20),
@@ -263,6 +271,8 @@ BEGIN
       CAST(NULLIF(CashAmt, '') AS DECIMAL(18,2)), CreateUid, IFNULL(fnDate(CreateDate), NOW()), EditUid,
       fnDate(EditDate));
     SET HdId = LAST_INSERT_ID();
+  ELSEIF NOT EXISTS (SELECT 1 FROM tblKittyHD h WHERE h.id = id) THEN
+    SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Payment not found';
   ELSE
     UPDATE tblKittyHD h SET h.Kittyid = CAST(NULLIF(Kittyid, '') AS SIGNED),
       h.Customerid = CAST(NULLIF(Customerid, '') AS SIGNED), h.PartyKittyId = CAST(NULLIF(PartyKittyId, '') AS SIGNED),
@@ -379,7 +389,8 @@ BEGIN
 END$$
 
 -- For member Code of kitty KittyId: each instalment (Month, MonthName, due Date, Amount) beside
--- what was paid for that month (Paid, PaidDate, Remarks).
+-- what was paid for that month (Paid, PaidDate, Remarks) by the payments for that member row
+-- (PartyKittyId; a payment naming none counts for the customer's first member row in the kitty).
 CREATE OR REPLACE PROCEDURE sp_fetchCustomerKittyInstallment_And_Payment(IN MobileNo VARCHAR(15), IN Code VARCHAR(50),
   IN KittyId VARCHAR(100))
 BEGIN
@@ -394,13 +405,14 @@ BEGIN
     IFNULL(SUM(d.Amount), 0) AS Paid, MAX(h.Date) AS PaidDate, GROUP_CONCAT(d.Remarks SEPARATOR ', ') AS Remarks
   FROM mem JOIN n ON n.Month <= mem.Duration
     LEFT JOIN (tblKittyDT d JOIN tblKittyHD h ON h.id = d.HDid)
-      ON h.Kittyid = mem.KId AND h.Customerid = mem.PartyID AND d.Month = n.Month
+      ON h.Kittyid = mem.KId AND h.Customerid = mem.PartyID AND d.Month = n.Month AND IFNULL(NULLIF(h.PartyKittyId, 0),
+        (SELECT MIN(f.ID) FROM tblKittyMain f WHERE f.KId = mem.KId AND f.PartyID = mem.PartyID)) = mem.ID
   GROUP BY mem.ID, n.Month
   ORDER BY mem.ID, n.Month;
 END$$
 
 -- One online instalment payment from the app: header (dated today), month line InstMonth and an
--- Online mode line with RefNo TxnID, all or nothing; an id given replaces that payment.
+-- Online mode line with RefNo TxnID, all or nothing; an id given replaces that payment (refused when unknown).
 CREATE OR REPLACE PROCEDURE sp_Save_KittyHD_Payment(IN id VARCHAR(20), IN Kittyid VARCHAR(20), IN Customerid VARCHAR(20),
   IN PartyKittyId VARCHAR(20), IN Amount VARCHAR(20), IN InstMonth VARCHAR(20), IN TxnID VARCHAR(100), IN UserID VARCHAR(50))
 BEGIN
@@ -416,6 +428,8 @@ BEGIN
       UserID, NOW()
     FROM (SELECT 1) x LEFT JOIN tblCustomer c ON c.Cid = CAST(NULLIF(Customerid, '') AS SIGNED);
     SET vHd = LAST_INSERT_ID();
+  ELSEIF NOT EXISTS (SELECT 1 FROM tblKittyHD h WHERE h.id = vHd) THEN
+    SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Payment not found';
   ELSE
     UPDATE tblKittyHD h SET h.Kittyid = CAST(NULLIF(Kittyid, '') AS SIGNED),
       h.Customerid = CAST(NULLIF(Customerid, '') AS SIGNED), h.PartyKittyId = CAST(NULLIF(PartyKittyId, '') AS SIGNED),

@@ -121,7 +121,8 @@ BEGIN
       First_Name, O_Name, Surname, Address, Area, Place, CAST(NULLIF(State_Code, '') AS SIGNED), Tell, Whatsapp_No,
       dis, CAST(NULLIF(Excutive_Photo, '') AS SIGNED), NULLIF(Photo, ''));
   ELSE
-    UPDATE tblCustomer c SET c.Mobile = Mobile, c.E_Code = CAST(NULLIF(E_Code, '') AS SIGNED),
+    UPDATE tblCustomer c SET c.Cname = NULLIF(CONCAT_WS(' ', NULLIF(First_Name, ''), NULLIF(O_Name, ''), NULLIF(Surname, '')), ''),
+      c.Mobile = Mobile, c.E_Code = CAST(NULLIF(E_Code, '') AS SIGNED),
       c.Staff_Code = CAST(NULLIF(Staff_Code, '') AS SIGNED), c.Customer_Code = CAST(NULLIF(Customer_Code, '') AS SIGNED),
       c.First_Name = First_Name, c.O_Name = O_Name, c.Surname = Surname, c.Address = Address, c.Area = Area,
       c.Place = Place, c.State_Code = CAST(NULLIF(State_Code, '') AS SIGNED), c.Tell = Tell,
@@ -159,7 +160,8 @@ BEGIN
   SELECT TRIM(Mobile) AS Mobile, code AS OTP;
 END$$
 
--- Accepts the latest unused code of the mobile within 5 minutes (once): one row (Cid, Mobile) when valid, none otherwise.
+-- Accepts the latest unused code of the mobile within 5 minutes (once): one row (Cid, Mobile) when valid, none otherwise;
+-- Cid is the customer of that mobile (NULL for a new number), whatever Cid the caller sends.
 CREATE OR REPLACE PROCEDURE sp_CustomerOTP_Validate(IN Cid VARCHAR(20), IN Mobile VARCHAR(15), IN OTP VARCHAR(10))
 BEGIN
   DECLARE otpId INT;
@@ -169,8 +171,7 @@ BEGIN
     AND o.ID = (SELECT MAX(l.ID) FROM tblCustomerOTP l WHERE l.Mobile = TRIM(Mobile));
   IF otpId IS NOT NULL THEN
     UPDATE tblCustomerOTP o SET o.Used = 1 WHERE o.ID = otpId;
-    SELECT IFNULL(CAST(NULLIF(Cid, '') AS SIGNED),
-        (SELECT MAX(c.Cid) FROM tblCustomer c WHERE c.Mobile = TRIM(Mobile) AND c.Iscanc <> 'Y')) AS Cid,
+    SELECT (SELECT MAX(c.Cid) FROM tblCustomer c WHERE c.Mobile = TRIM(Mobile) AND c.Iscanc <> 'Y') AS Cid,
       TRIM(Mobile) AS Mobile;
   ELSE
     SELECT NULL AS Cid, NULL AS Mobile FROM DUAL WHERE FALSE;
@@ -189,17 +190,19 @@ BEGIN
   ORDER BY c.Cname, c.Cid, m.ID;
 END$$
 
--- The payments of customer PartyID under member Code (a payment naming another member row of the
--- customer is left out), with the months paid, the modes and the running Balance; empty means all.
+-- The payments of customer PartyID under member Code (those naming that member row as PartyKittyId; one
+-- naming none counts for the customer's first member row in the kitty), with the months paid, the modes
+-- and their references (one entry per mode) and the running Balance; empty means all.
 CREATE OR REPLACE PROCEDURE sp_FatchPassBook(IN PartyID VARCHAR(20), IN Code VARCHAR(50))
 BEGIN
   SELECT h.id, DATE_FORMAT(h.Date, '%Y-%m-%d') AS Date, m.PartyID, c.Cname, m.KId AS Kittyid, k.KittyName, m.Code,
     (SELECT GROUP_CONCAT(d.Month ORDER BY d.Month) FROM tblKittyDT d WHERE d.HDid = h.id) AS Month,
     (SELECT GROUP_CONCAT(b.PaymentType ORDER BY b.PayId) FROM tblKittyBank b WHERE b.HDid = h.id) AS PaymentType,
-    (SELECT GROUP_CONCAT(NULLIF(b.RefNo, '') ORDER BY b.PayId) FROM tblKittyBank b WHERE b.HDid = h.id) AS RefNo,
+    (SELECT GROUP_CONCAT(IFNULL(b.RefNo, '') ORDER BY b.PayId) FROM tblKittyBank b WHERE b.HDid = h.id) AS RefNo,
     h.Amount, SUM(h.Amount) OVER (PARTITION BY m.ID ORDER BY h.Date, h.id) AS Balance
   FROM tblKittyMain m JOIN tblKittyMaster k ON k.KId = m.KId
-    JOIN tblKittyHD h ON h.Kittyid = m.KId AND h.Customerid = m.PartyID AND IFNULL(h.PartyKittyId, 0) IN (0, m.ID)
+    JOIN tblKittyHD h ON h.Kittyid = m.KId AND h.Customerid = m.PartyID AND IFNULL(NULLIF(h.PartyKittyId, 0),
+      (SELECT MIN(f.ID) FROM tblKittyMain f WHERE f.KId = m.KId AND f.PartyID = m.PartyID)) = m.ID
     LEFT JOIN tblCustomer c ON c.Cid = m.PartyID
   WHERE (NULLIF(PartyID, '') IS NULL OR m.PartyID = PartyID) AND (NULLIF(Code, '') IS NULL OR m.Code = TRIM(Code))
   ORDER BY m.ID, h.Date, h.id;

@@ -6,16 +6,20 @@
 DELIMITER $$
 
 -- What each member paid by each mode towards instalment month MonthId; a payment covering several
--- months shares each of its mode lines among them in proportion to its month lines.
+-- months shares each of its mode lines among them in proportion to its month lines (W: a month's
+-- weight, Upto: the weights up to it, Total: all), rounded so that the shares add up to the mode line.
 CREATE OR REPLACE PROCEDURE Sp_FetchKittyWisePayment(IN Kid VARCHAR(20), IN MonthId VARCHAR(20))
 BEGIN
   SELECT h.Kittyid AS KId, k.KittyName, IFNULL(c.Cname, h.Name) AS Name, b.PaymentType, b.RefNo,
-    SUM(ROUND(b.Amt * IF(t.Total > 0, d.Amount / t.Total, 1 / IFNULL(t.NLines, 1)), 2)) AS Amt, d.Month AS MonthId
+    SUM(IFNULL(ROUND(b.Amt * d.Upto / d.Total, 2) - ROUND(b.Amt * (d.Upto - d.W) / d.Total, 2), b.Amt)) AS Amt,
+    d.Month AS MonthId
   FROM tblKittyHD h
     JOIN tblKittyBank b ON b.HDid = h.id
-    LEFT JOIN tblKittyDT d ON d.HDid = h.id
-    LEFT JOIN (SELECT x.HDid, SUM(x.Amount) AS Total, COUNT(*) AS NLines FROM tblKittyDT x GROUP BY x.HDid) t
-      ON t.HDid = h.id
+    LEFT JOIN (SELECT y.HDid, y.Month, y.W, SUM(y.W) OVER (PARTITION BY y.HDid ORDER BY y.Month) AS Upto,
+                 SUM(y.W) OVER (PARTITION BY y.HDid) AS Total
+               FROM (SELECT x.HDid, x.Month, IF(SUM(SUM(x.Amount)) OVER (PARTITION BY x.HDid) > 0,
+                       IFNULL(SUM(x.Amount), 0), COUNT(*)) AS W
+                     FROM tblKittyDT x GROUP BY x.HDid, x.Month) y) d ON d.HDid = h.id
     LEFT JOIN tblKittyMaster k ON k.KId = h.Kittyid
     LEFT JOIN tblCustomer c ON c.Cid = h.Customerid
   WHERE (NULLIF(Kid, '') IS NULL OR h.Kittyid = Kid) AND (NULLIF(MonthId, '') IS NULL OR d.Month = MonthId)
@@ -36,7 +40,7 @@ BEGIN
 END$$
 
 -- Each enrolled customer of the kitty in instalment month Month (every month of the kitty when
--- empty): instalment due (Amount, one per member code), Paid towards that month and Balance.
+-- empty; none past its Duration): instalment due (Amount, one per member code), Paid towards that month and Balance.
 CREATE OR REPLACE PROCEDURE Sp_FetchKittyMasterReport(IN Kid VARCHAR(20), IN Month VARCHAR(20))
 BEGIN
   WITH RECURSIVE n AS (SELECT 1 AS No UNION ALL SELECT n.No + 1 FROM n WHERE n.No < 600),
@@ -50,7 +54,7 @@ BEGIN
     mem.Codes * k.Installment - IFNULL(p.Paid, 0) AS Balance, p.PaidDate
   FROM mem
     JOIN tblKittyMaster k ON k.KId = mem.KId
-    JOIN n ON IF(NULLIF(Month, '') IS NULL, n.No <= k.Duration, n.No = Month)
+    JOIN n ON n.No <= k.Duration AND (NULLIF(Month, '') IS NULL OR n.No = Month)
     LEFT JOIN tblCustomer c ON c.Cid = mem.PartyID
     LEFT JOIN paid p ON p.Kittyid = mem.KId AND p.Customerid = mem.PartyID AND p.Month = n.No
   ORDER BY k.KId, n.No, mem.PartyID;

@@ -103,8 +103,9 @@ namespace eStockApp.Tests
             string wrong = otp == "000000" ? "111111" : "000000";
             Assert.Empty(Site.Post("api/Customer/CustomerOTP_Validate", new { Mobile = mobile, OTP = wrong }));
             Assert.Empty(Site.Post("api/Customer/CustomerOTP_Validate", new { Mobile = other, OTP = otp }));
-            JToken ok = ((JArray)Site.Post("api/Customer/CustomerOTP_Validate", new { Mobile = mobile, OTP = otp })).Single();
+            JToken ok = ((JArray)Site.Post("api/Customer/CustomerOTP_Validate", new { Cid = "1", Mobile = mobile, OTP = otp })).Single();
             Assert.Equal(mobile, (string)ok["Mobile"]);
+            Assert.Equal(JTokenType.Null, ok["Cid"].Type);
             Assert.Empty(Site.Post("api/Customer/CustomerOTP_Validate", new { Mobile = mobile, OTP = otp }));
 
             // A code older than five minutes no longer validates.
@@ -143,7 +144,7 @@ namespace eStockApp.Tests
 
             // ID = Cid updates that customer; without a new photo the stored one stays.
             form = new MultipartFormDataContent();
-            foreach (var f in new[] { ("ID", cid), ("First_Name", "Sunil"), ("Surname", surname), ("Area", "Baner"), ("Mobile", mobile), ("State_Code", "27"), ("Disable", "True") })
+            foreach (var f in new[] { ("ID", cid), ("First_Name", "Anil"), ("Surname", surname), ("Area", "Baner"), ("Mobile", mobile), ("State_Code", "27"), ("Disable", "True") })
             {
                 form.Add(new StringContent(f.Item2), f.Item1);
             }
@@ -153,6 +154,7 @@ namespace eStockApp.Tests
             Assert.True((bool)d["Disable"]);
             Assert.Equal(Convert.ToBase64String(photo), (string)d["Photo"]);
             Assert.Equal(1, Site.Count("SELECT COUNT(*) FROM tblCustomer WHERE Mobile = @m", "@m", mobile));
+            Assert.Equal("Anil " + surname, (string)FindCustomer("Mobile", mobile)["Cname"]);
         }
 
         private static void Pay(string kid, string cid, string member, string date, string amount, object[] months, object bank)
@@ -188,7 +190,13 @@ namespace eStockApp.Tests
             Assert.Equal(new[] { 1000m, 3000m }, book.Select(r => (decimal)r["Balance"]));
             Assert.Equal("TXN77", (string)book[1]["RefNo"]);
             Assert.Equal("Online", (string)book[1]["PaymentType"]);
+            Assert.Equal("", (string)book[0]["RefNo"]);
             Assert.Empty(Site.Post("api/Customer/fetchPassbook", new { PartyID = a, Code = codeB }));
+            // A second code of A: the payment naming no member row stays with A's first code.
+            string codeA2 = Site.Unique("A");
+            Site.Post("api/KittyMain/SaveKittyMain_Android", new { kittyName = kid, Party = nameA, PartyID = a, Value = "12000", Code = codeA2 });
+            Assert.Empty(Site.Post("api/Customer/fetchPassbook", new { PartyID = a, Code = codeA2 }));
+            Assert.Equal(2, ((JArray)Site.Post("api/Customer/fetchPassbook", new { PartyID = a, Code = codeA })).Count);
 
             JToken day = ((JArray)Site.Post("api/Customer/fetchDailyBalance", new { Date = "2024-02-05", KId = kid })).Single();
             Assert.Equal(1000m, (decimal)day["OpeningBalance"]);

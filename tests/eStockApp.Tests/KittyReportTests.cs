@@ -73,6 +73,9 @@ namespace eStockApp.Tests
             JArray all = Report("fetchKittyWisePaymentReport", new { KId = k.Kid, MonthId = "" });
             Assert.Equal(6, all.Count);
             Assert.Equal(4000m, all.Sum(r => (decimal)r["Amt"]));
+            // C pays months 3-5 at once, 1000 in cash and 2000 by card: the cash shares add up to 1000.
+            Pay(k.Kid, k.Cc, k.D, new[] { 3, 4, 5 }, ("Cash", "", 1000), ("Card", "", 2000));
+            Assert.Equal(1000m, Report("fetchKittyWisePaymentReport", new { KId = k.Kid, MonthId = "" }).Where(r => (string)r["Name"] == k.C && (string)r["PaymentType"] == "Cash").Sum(r => (decimal)r["Amt"]));
         }
 
         [Fact]
@@ -92,6 +95,7 @@ namespace eStockApp.Tests
             JArray all = Report("fetchKittyWiseMasterReport", new { KId = k.Kid, Month = "" });
             Assert.Equal(36, all.Count);
             Assert.Equal(new[] { 36000m, 4000m, 32000m }, new[] { "Amount", "Paid", "Balance" }.Select(c => all.Sum(r => (decimal)r[c])));
+            Assert.Empty(Report("fetchKittyWiseMasterReport", new { KId = k.Kid, Month = "13" }));
         }
 
         [Fact]

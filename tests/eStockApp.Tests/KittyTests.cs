@@ -92,7 +92,7 @@ namespace eStockApp.Tests
             Assert.Equal(codeB, (string)((JArray)Site.Post("api/KittyMain/fetchKittyCode", new { kittyName = kid, PartyID = cb })).Single()["Code"]);
 
             // Saved again (the kitty named as the fetch gave it): the members are replaced.
-            Site.Post("api/KittyMain/SaveKittyMain", new { ID = kid, kittyName = name, KittyMain = new[] { Member(cb, b, codeB2) } });
+            Site.Post("api/KittyMain/SaveKittyMain", new { ID = kid, kittyName = name, SDate = "2025-03-01", KittyMain = new[] { Member(cb, b, codeB2) } });
             Assert.Equal(new[] { codeB2 }, fetch()["KittyMain"].Select(m => (string)m["Code"]));
 
             // No members, or no such kitty: refused and rolled back, so the members stay as they were.
@@ -104,6 +104,7 @@ namespace eStockApp.Tests
             JToken added = ((JArray)Site.Post("api/KittyMain/SaveKittyMain_Android", new { kittyName = kid, Party = a, PartyID = ca, Value = "12000", Code = codeApp })).Single();
             Assert.Equal(kid + codeApp, (string)added["Kittyid"] + added["Code"]);
             Assert.Equal(new[] { codeB2, codeApp }, fetch()["KittyMain"].Select(m => (string)m["Code"]));
+            Assert.Equal("2025-03-01", (string)fetch()["SDate"]);
         }
 
         [Fact]
@@ -150,12 +151,18 @@ namespace eStockApp.Tests
             Assert.Equal(ca + ":2:4000:2500:1500", dueA["Customerid"] + ":" + dueA["NoOfKitty"] + ":" + (decimal)dueA["DueAmt"] + ":" + (decimal)dueA["Paid"] + ":" + (decimal)dueA["TotDue"]);
             Assert.Equal(2000m, (decimal)Android("FetchCustomerWiseDue", new { Mobile = mb }).Single()["TotDue"]);
 
+            // A second code of A in kitty 1: A's payments above (no member row named) stay with A's first code a1.
+            string a3 = Site.Unique("A"), a3Id = (string)Site.Post("api/KittyMain/SaveKittyMain_Android", new { kittyName = k1, Party = a, PartyID = ca, Value = "12000", Code = a3 })[0]["ID"];
+            Assert.Equal(new[] { "Y", "Y", "N" }, ((JArray)Site.Post("api/KittyMain/fetchKittyMain", new { ID = k1 })).Single()["KittyMain"].Select(m => (string)m["IsPayment"]));
+            Site.Post("api/Kitty_Android/Save_KittyHD_Payment", new { ID = "", Kittyid = k1, Customerid = ca, PartyKittyId = a3Id, Amount = "1000", InstMonth = "1", TxnID = "TXN43", UserID = "app" });
+            Assert.Equal(new[] { 1000m, 0m }, Android("fetchCustomerKittyInstallment_And_Payment", new { Mobile = ma, Code = a3, Kittyid = k1 }).Take(2).Select(r => (decimal)r["Paid"]));
+
             JArray plan = Android("fetchCustomerKittyInstallment_And_Payment", new { Mobile = ma, Code = a1, Kittyid = k1 });
             Assert.Equal(12, plan.Count);
             Assert.Equal(new[] { 1000m, 1000m, 0m, 0m }, plan.Take(4).Select(r => (decimal)r["Paid"]));
             Assert.Equal(Day(s1.AddMonths(2)), Day((DateTime)plan[2]["Date"]));
             Assert.Equal("Feb", (string)plan[1]["Remarks"]);
-            Assert.Equal(new[] { "Y", "Y" }, ((JArray)Site.Post("api/KittyMain/fetchKittyMain", new { ID = k1 })).Single()["KittyMain"].Select(m => (string)m["IsPayment"]));
+            Assert.Equal(new[] { "Y", "Y", "Y" }, ((JArray)Site.Post("api/KittyMain/fetchKittyMain", new { ID = k1 })).Single()["KittyMain"].Select(m => (string)m["IsPayment"]));
 
             // B's payment edited (id set) to cover months 1 and 2: its lines are replaced, and B's due falls.
             string bId = (string)Android("FetchCustomerRecPayment", new { Mobile = mb }).Single()["id"];
@@ -176,7 +183,12 @@ namespace eStockApp.Tests
             // A failing month line undoes the header written before it.
             Site.Refused("api/KittyPayment/SaveData", new { id = "", Kittyid = kid, Customerid = cid, Name = name, Amount = "1000",
                 KittyPayment = new[] { Line("1", "ten", "") }, KittyBank = new[] { Mode("Cash", "", "1000") } });
+            // An edit of a payment id that does not exist is refused, on either route, and leaves no lines.
+            Assert.Contains("Payment not found", Site.Refused("api/KittyPayment/SaveData", new { id = "987654321", Kittyid = kid, Customerid = cid, Name = name, Amount = "1000",
+                KittyPayment = new[] { Line("1", "1000", "") }, KittyBank = new[] { Mode("Cash", "", "1000") } }));
+            Assert.Contains("Payment not found", Site.Refused("api/Kitty_Android/Save_KittyHD_Payment", new { ID = "987654321", Kittyid = kid, Customerid = cid, Amount = "1000", InstMonth = "1", TxnID = "TXN0", UserID = "app" }));
             Assert.Equal(0, Site.Count("SELECT COUNT(*) FROM tblKittyHD h WHERE h.Customerid = @c", "@c", cid));
+            Assert.Equal(0, Site.Count("SELECT COUNT(*) FROM tblKittyDT d WHERE d.Customerid = @c", "@c", cid));
         }
 
         [Fact]
