@@ -13,4 +13,10 @@ BEGIN
   RETURN CAST(REPLACE(LEFT(d, 19), 'T', ' ') AS DATETIME);
 END$$
 
+-- Whether a sale to ledger PartyId stays in the company's own state: the party's GST state code
+-- against the first two digits of the company's GSTIN; so does one with no party or no state.
+CREATE OR REPLACE FUNCTION fnGstLocal(PartyId INT) RETURNS BOOLEAN READS SQL DATA
+  RETURN IFNULL((SELECT LPAD(NULLIF(TRIM(p.State), ''), 2, '0') = LEFT(c.GSTIN, 2)
+    FROM tblAccLedger p, tblCompany c WHERE p.Acc_Led_code = PartyId ORDER BY c.CompanyId LIMIT 1), 1)$$
+
 DELIMITER ;

@@ -63,19 +63,20 @@ BEGIN
   VALUES (OrderID, Barcode, NULLIF(ItemId, ''), NULLIF(Qty, ''), NULLIF(Rate, ''), NULLIF(TaxableValue, ''), NULLIF(TotalAmount, ''));
 END$$
 
--- Headers of kind VT by Id and/or ODate range (inclusive); an empty filter means all. The 60 columns the DAL reads.
+-- Headers of kind VT by Id and/or ODate range (inclusive); an empty filter means all. The 60 columns the DAL reads,
+-- filled as sp_fetchSalesHD fills them (the document number is the header ID; phone and state are the party's).
 CREATE OR REPLACE PROCEDURE trn_FetchVoucherHD(IN VT VARCHAR(3), IN Id VARCHAR(20), IN FromDate VARCHAR(40), IN ToDate VARCHAR(40))
 BEGIN
-  SELECT h.ID, NULL AS ONo, h.ODate, h.ODDate, h.Name, h.Address, NULL AS Phone, h.GrossAmt, h.Discount, h.TaxAmt,
+  SELECT h.ID, h.ID AS ONo, h.ODate, h.ODDate, h.Name, h.Address, p.mobile AS Phone, h.GrossAmt, h.Discount, h.TaxAmt,
     h.NetAmt, h.DebitAcc, NULL AS OtherAmt, h.CreateUid, h.CreateDate, NULL AS EditUid, NULL AS EditDate, h.Staff,
-    NULL AS Remarks, h.TotalQty, NULL AS TotalBag, NULL AS Status, NULL AS InvoiceNo, NULL AS IDate, NULL AS ITime,
-    h.Cash, NULL AS CardId, h.CCAmt, NULL AS ChqId, h.ChqAmt, h.Balance, NULL AS Prefix, NULL AS RecAmt,
-    NULL AS OtherCharge, NULL AS Branchid, NULL AS Companyid, NULL AS State, NULL AS Cess, NULL AS Commission,
+    NULL AS Remarks, h.TotalQty, NULL AS TotalBag, NULL AS Status, h.ID AS InvoiceNo, DATE(h.CreateDate) AS IDate,
+    TIME(h.CreateDate) AS ITime, h.Cash, NULL AS CardId, h.CCAmt, NULL AS ChqId, h.ChqAmt, h.Balance, NULL AS Prefix,
+    NULL AS RecAmt, NULL AS OtherCharge, NULL AS Branchid, NULL AS Companyid, p.State, NULL AS Cess, NULL AS Commission,
     NULL AS ROff, NULL AS PartyBillNo, NULL AS IsExports, NULL AS Membership, NULL AS BillAmt, NULL AS BillDiscPerc,
     NULL AS BillDiscAmt, NULL AS PartyBal, h.VType, NULL AS FieldType1, NULL AS Field1, NULL AS FieldType2,
     NULL AS Field2, NULL AS FieldType3, NULL AS Field3, NULL AS FieldType4, NULL AS Field4, NULL AS Points,
     NULL AS Redeem, NULL AS PointRate, NULL AS PointValue
-  FROM tblVoucherHD h
+  FROM tblVoucherHD h LEFT JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
   WHERE h.VType = VT
     AND (NULLIF(Id, '') IS NULL OR h.ID = Id)
     AND (DATE(fnDate(FromDate)) IS NULL OR h.ODate >= DATE(fnDate(FromDate)))
@@ -83,16 +84,22 @@ BEGIN
   ORDER BY h.ODate, h.ID;
 END$$
 
--- The lines of header OrderID when that header is of kind VT. The 42 columns the DAL reads.
+-- The lines of header OrderID when that header is of kind VT. The 42 columns the DAL reads, filled as
+-- sp_fetchSalesDT fills them (item from tblItem; GST split by the party's state as in Sp_FetchOrderDetail_Print).
 CREATE OR REPLACE PROCEDURE trn_FetchVoucherDT(IN VT VARCHAR(3), IN OrderID VARCHAR(50))
 BEGIN
-  SELECT d.Id, d.OrderID, d.TagNo, d.ItemId, NULL AS HSN, NULL AS ItemName, NULL AS Free, NULL AS ItemRemarks,
-    NULL AS Size, NULL AS Bag, d.Qty, d.Rate, NULL AS MRP, NULL AS DisPerc, NULL AS DisAmt, NULL AS GSTType,
-    NULL AS TaxRate, NULL AS CGST, NULL AS SGST, NULL AS IGST, NULL AS TotalGST, d.TaxableValue, d.TotalAmount,
-    NULL AS CreditAcc, NULL AS RecAmt, NULL AS PurPrice, NULL AS `Date`, NULL AS ONo, NULL AS CessAmt, NULL AS CessPer,
-    NULL AS CommAmt, NULL AS CommPer, NULL AS IsGarment, NULL AS IsExport, NULL AS MfgDate, NULL AS ExpDate,
+  DECLARE vLocal BOOLEAN DEFAULT fnGstLocal((SELECT h.DebitAcc FROM tblVoucherHD h WHERE h.ID = OrderID));
+  SELECT d.Id, d.OrderID, d.TagNo, d.ItemId, i.Item_HSN_Code AS HSN, i.Item_Name AS ItemName, NULL AS Free,
+    NULL AS ItemRemarks, NULL AS Size, NULL AS Bag, d.Qty, d.Rate, i.Item_MRP AS MRP, NULL AS DisPerc, NULL AS DisAmt,
+    IF(vLocal, 'Local', 'Interstate') AS GSTType,
+    ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
+    IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
+    IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
+    IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST, d.TotalAmount - d.TaxableValue AS TotalGST, d.TaxableValue,
+    d.TotalAmount, NULL AS CreditAcc, NULL AS RecAmt, NULL AS PurPrice, NULL AS `Date`, d.OrderID AS ONo, NULL AS CessAmt,
+    NULL AS CessPer, NULL AS CommAmt, NULL AS CommPer, NULL AS IsGarment, NULL AS IsExport, NULL AS MfgDate, NULL AS ExpDate,
     NULL AS LotNo, NULL AS RackNo, NULL AS BoxNo, NULL AS BoxSuq, NULL AS Disc2Per, NULL AS Disc2Amt
-  FROM tblVoucherDT d JOIN tblVoucherHD h ON h.ID = d.OrderID AND h.VType = VT
+  FROM tblVoucherDT d JOIN tblVoucherHD h ON h.ID = d.OrderID AND h.VType = VT LEFT JOIN tblItem i ON i.Item_Id = d.ItemId
   WHERE d.OrderID = OrderID
   ORDER BY d.Id;
 END$$

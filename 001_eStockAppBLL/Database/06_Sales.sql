@@ -43,6 +43,8 @@ CREATE OR REPLACE TABLE tblDealer (
   DealerID INT AUTO_INCREMENT PRIMARY KEY,
   DealerName VARCHAR(150) NOT NULL
 );
+-- Seed: no route writes dealers, and a retailer's invoice names one (DealerID).
+INSERT INTO tblDealer (DealerName) VALUES ('Shree Bullion Traders'), ('Kundan Jewels Wholesale'), ('Silver Line Suppliers');
 
 CREATE OR REPLACE TABLE tblInvoiceData (
   InvoiceID INT AUTO_INCREMENT PRIMARY KEY,
@@ -128,15 +130,21 @@ BEGIN
   ORDER BY h.ODate, h.ID;
 END$$
 
--- The bill of one order (header ID): one row per line, the header repeated on each.
+-- The bill of one order (header ID): one row per line, the header repeated on each, with the line's
+-- GST split: GSTType 'Local' (CGST and SGST half the tax each, CGST taking an odd paisa) when the sale
+-- stays in the company's state (fnGstLocal), else 'Interstate' (IGST the whole tax).
 CREATE OR REPLACE PROCEDURE Sp_FetchOrderDetail_Print(IN InvoiceNo VARCHAR(50))
 BEGIN
+  DECLARE vLocal BOOLEAN DEFAULT fnGstLocal((SELECT h.DebitAcc FROM tblOrderHD h WHERE h.ID = InvoiceNo));
   SELECT h.ID, h.ID AS InvoiceNo, h.ODate AS OrderDate, h.ODDate AS DeliveryDate, h.DebitAcc, h.Name, h.Address,
          p.mobile AS Phone, h.TotalQty, h.GrossAmt, h.Discount, h.TaxAmt, h.NetAmt, h.Cash, h.CardId, h.CCAmt, h.ChqId,
          h.ChqAmt, h.Balance, h.Staff AS StaffID, s.Sname AS StaffName, h.CreateDate,
          d.TagNo AS Barcode, d.ItemId, i.Item_Name AS ItemName, i.Item_HSN_Code AS HSN, d.Qty, d.Rate, d.TaxableValue,
          ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
-         d.TotalAmount - d.TaxableValue AS TotalGST, d.TotalAmount
+         d.TotalAmount - d.TaxableValue AS TotalGST, IF(vLocal, 'Local', 'Interstate') AS GSTType,
+         IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
+         IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
+         IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST, d.TotalAmount
   FROM tblOrderHD h
   JOIN tblOrderDT d ON d.OrderID = h.ID
   LEFT JOIN tblItem i ON i.Item_Id = d.ItemId
@@ -151,12 +159,17 @@ BEGIN
   CALL Sp_FetchOrderDetail_Print(InvoiceNo);
 END$$
 
--- The order's tax by rate; a line's tax is TotalAmount less TaxableValue.
+-- The order's tax by rate; a line's tax is TotalAmount less TaxableValue, split as in Sp_FetchOrderDetail_Print.
 CREATE OR REPLACE PROCEDURE Sp_fetchTaxDetail(IN OrderID VARCHAR(50))
 BEGIN
-  SELECT t.TaxRate, SUM(t.TaxableValue) AS TaxableValue, SUM(t.TotalGST) AS TotalGST, SUM(t.TotalAmount) AS TotalAmount
+  DECLARE vLocal BOOLEAN DEFAULT fnGstLocal((SELECT h.DebitAcc FROM tblOrderHD h WHERE h.ID = OrderID));
+  SELECT t.TaxRate, SUM(t.TaxableValue) AS TaxableValue, SUM(t.CGST) AS CGST, SUM(t.SGST) AS SGST,
+         SUM(t.IGST) AS IGST, SUM(t.TotalGST) AS TotalGST, SUM(t.TotalAmount) AS TotalAmount
   FROM (SELECT ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
-               d.TaxableValue, d.TotalAmount - d.TaxableValue AS TotalGST, d.TotalAmount
+               d.TaxableValue, d.TotalAmount - d.TaxableValue AS TotalGST, d.TotalAmount,
+               IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
+               IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
+               IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST
         FROM tblOrderDT d WHERE d.OrderID = OrderID) t
   GROUP BY t.TaxRate
   ORDER BY t.TaxRate;
@@ -180,13 +193,18 @@ BEGIN
   ORDER BY h.ODate, h.ID;
 END$$
 
--- The 42 line columns dalSale.fetchSaleDetail reads; those the line does not hold are NULL.
+-- The 42 line columns dalSale.fetchSaleDetail reads, the GST split as in Sp_FetchOrderDetail_Print;
+-- those the line does not hold are NULL.
 CREATE OR REPLACE PROCEDURE sp_fetchSalesDT(IN OrderID VARCHAR(50))
 BEGIN
+  DECLARE vLocal BOOLEAN DEFAULT fnGstLocal((SELECT h.DebitAcc FROM tblOrderHD h WHERE h.ID = OrderID));
   SELECT d.Id, d.OrderID, d.TagNo, d.ItemId, i.Item_HSN_Code AS HSN, i.Item_Name AS ItemName, NULL AS Free,
          NULL AS ItemRemarks, NULL AS Size, NULL AS Bag, d.Qty, d.Rate, i.Item_MRP AS MRP, NULL AS DisPerc,
-         NULL AS DisAmt, NULL AS GSTType, ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
-         NULL AS CGST, NULL AS SGST, NULL AS IGST, d.TotalAmount - d.TaxableValue AS TotalGST, d.TaxableValue,
+         NULL AS DisAmt, ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
+         IF(vLocal, 'Local', 'Interstate') AS GSTType,
+         IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
+         IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
+         IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST, d.TotalAmount - d.TaxableValue AS TotalGST, d.TaxableValue,
          d.TotalAmount, NULL AS CreditAcc, NULL AS RecAmt, NULL AS PurPrice, NULL AS `Date`, d.OrderID AS ONo,
          NULL AS CessAmt, NULL AS CessPer, NULL AS CommAmt, NULL AS CommPer, NULL AS IsGarment, NULL AS IsExport,
          NULL AS MfgDate, NULL AS ExpDate, NULL AS LotNo, NULL AS RackNo, NULL AS BoxNo, NULL AS BoxSuq,
@@ -196,28 +214,33 @@ BEGIN
   ORDER BY d.Id;
 END$$
 
--- Net sales in the range by the party's state (the ledger's State holds the GST state code; '7' is '07').
+-- Net sales in the range by the party's state (the ledger's State holds the GST state code; '7' is '07');
+-- an order with no party, or whose party has no state, counts under the company's state (its GSTIN's first two digits).
 CREATE OR REPLACE PROCEDURE sp_fetchStateWiseSale(IN SDate VARCHAR(30), IN EDate VARCHAR(30))
 BEGIN
+  DECLARE vCo VARCHAR(2) DEFAULT (SELECT LEFT(c.GSTIN, 2) FROM tblCompany c ORDER BY c.CompanyId LIMIT 1);
   SELECT st.StateCode, st.StateName, SUM(h.NetAmt) AS Amt
   FROM tblOrderHD h
-  JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
-  JOIN tblState st ON st.StateCode = LPAD(TRIM(p.State), 2, '0')
+  LEFT JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
+  JOIN tblState st ON st.StateCode = LPAD(IFNULL(NULLIF(TRIM(p.State), ''), vCo), 2, '0')
   WHERE h.ODate >= IFNULL(DATE(fnDate(SDate)), h.ODate) AND h.ODate <= IFNULL(DATE(fnDate(EDate)), h.ODate)
   GROUP BY st.StateCode, st.StateName
   ORDER BY st.StateName;
 END$$
 
--- Net sales in the range by party, for the parties of one state.
+-- Net sales in the range by party, for the parties of one state (the state as in sp_fetchStateWiseSale);
+-- orders with no party go by the order's customer name and address.
 CREATE OR REPLACE PROCEDURE sp_fetchPartyWiseSale(IN SDate VARCHAR(30), IN EDate VARCHAR(30), IN StateId VARCHAR(20))
 BEGIN
-  SELECT p.Acc_Led_code AS DebitAcc, p.Acc_Led_Name AS Name, p.addr1 AS Address, p.mobile AS Phone, SUM(h.NetAmt) AS NetAmt
+  DECLARE vCo VARCHAR(2) DEFAULT (SELECT LEFT(c.GSTIN, 2) FROM tblCompany c ORDER BY c.CompanyId LIMIT 1);
+  SELECT p.Acc_Led_code AS DebitAcc, IFNULL(p.Acc_Led_Name, h.Name) AS Name, IFNULL(p.addr1, h.Address) AS Address,
+         p.mobile AS Phone, SUM(h.NetAmt) AS NetAmt
   FROM tblOrderHD h
-  JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
-  WHERE LPAD(TRIM(p.State), 2, '0') = LPAD(TRIM(StateId), 2, '0')
+  LEFT JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
+  WHERE LPAD(IFNULL(NULLIF(TRIM(p.State), ''), vCo), 2, '0') = LPAD(TRIM(StateId), 2, '0')
     AND h.ODate >= IFNULL(DATE(fnDate(SDate)), h.ODate) AND h.ODate <= IFNULL(DATE(fnDate(EDate)), h.ODate)
-  GROUP BY p.Acc_Led_code, p.Acc_Led_Name, p.addr1, p.mobile
-  ORDER BY p.Acc_Led_Name;
+  GROUP BY p.Acc_Led_code, IFNULL(p.Acc_Led_Name, h.Name), IFNULL(p.addr1, h.Address), p.mobile
+  ORDER BY IFNULL(p.Acc_Led_Name, h.Name);
 END$$
 
 -- One day's sales totals.

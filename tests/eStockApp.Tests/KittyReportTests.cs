@@ -41,7 +41,7 @@ namespace eStockApp.Tests
 
             public Kitty()
             {
-                lock (Rnd) { D = new DateTime(2090, 1, 1).AddDays(Rnd.Next(0, 3650)); }
+                lock (Rnd) { D = new DateTime(2090, 1, 1).AddDays(Rnd.Next(0, 365 * 2000)); }
                 S = D.AddMonths(-1);
                 E = S.AddDays(3);
                 Site.Post("api/KittyMaster/SaveKittyMaster", new { KId = "", KittyName = Name, SDate = Day(S), EDate = Day(S.AddMonths(11)), Duration = "12", Installment = "1000", TValue = "12000" });

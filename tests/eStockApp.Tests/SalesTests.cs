@@ -42,13 +42,19 @@ namespace eStockApp.Tests
             string day = Iso(FarDay()), first = Site.Unique("Ravi"), second = Site.Unique("Sita"), itemName = Site.Unique("Ring");
             Site.Sql("INSERT INTO tblItem (Item_Name, Item_HSN_Code) VALUES (@n, '7113')", "@n", itemName);
             string item = Site.Count("SELECT Item_Id FROM tblItem WHERE Item_Name = @n", "@n", itemName).ToString();
+            // a Maharashtra party, as the company (GSTIN 27...), and a Delhi one
+            string local = Site.Unique("MH"), inter = Site.Unique("DL");
+            Site.Sql("INSERT INTO tblAccLedger (Acc_Led_Name, State) VALUES (@a, '27'), (@b, '7')", "@a", local, "@b", inter);
+            local = Site.Count("SELECT Acc_Led_code FROM tblAccLedger WHERE Acc_Led_Name = @n", "@n", local).ToString();
+            inter = Site.Count("SELECT Acc_Led_code FROM tblAccLedger WHERE Acc_Led_Name = @n", "@n", inter).ToString();
 
-            JArray bill = (JArray)Site.Post("api/Order/SaveOrder", Order(first, day, "", item, 1000m, 1030m, 2000m, 2100m));
+            JArray bill = (JArray)Site.Post("api/Order/SaveOrder", Order(first, day, local, item, 1000m, 1030m, 2000m, 2100m));
             Assert.Equal(2, bill.Count);
             Assert.Equal(new[] { "TAG0", "TAG1" }, bill.Select(r => (string)r["Barcode"]));
             Assert.Equal(itemName, (string)bill[0]["ItemName"]);
             Assert.Equal(3130m, (decimal)bill[0]["NetAmt"]);
-            int firstId = Id(bill), secondId = Id(Site.Post("api/Order/SaveOrder", Order(second, day, "", "", 500m, 515m)));
+            Assert.Equal(new[] { 15m, 15m, 0m }, new[] { "CGST", "SGST", "IGST" }.Select(c => (decimal)bill[0][c]));
+            int firstId = Id(bill), secondId = Id(Site.Post("api/Order/SaveOrder", Order(second, day, inter, "", 500m, 515m)));
 
             JArray orders = (JArray)Site.Post("api/Order/FetchOrder", new { FromDate = day, ToDate = day });
             Assert.Equal(new[] { firstId, secondId }, orders.Select(o => (int)o["ID"]));
@@ -61,6 +67,11 @@ namespace eStockApp.Tests
             Assert.Equal(new[] { "3.00", "5.00" }, detail[0]["OrderDetail"].Select(l => (string)l["TaxRate"]));
             Assert.Equal(itemName, (string)detail[0]["OrderDetail"][0]["ItemName"]);
             Assert.Equal("515.00", (string)detail[1]["OrderDetail"].Single()["TotalAmount"]);
+            string written = (string)detail[0]["OrderDate"]; // as the site writes it, read back as the same day
+            Assert.Equal(new[] { firstId, secondId }, Site.Post("api/Order/FetchOrder", new { FromDate = written, ToDate = written }).Select(o => (int)o["ID"]));
+            JToken localLine = detail[0]["OrderDetail"][0], interLine = detail[1]["OrderDetail"].Single();
+            Assert.Equal(new[] { "Local", "Interstate" }, new[] { localLine, interLine }.Select(l => (string)l["GSTType"]));
+            Assert.Equal(new[] { 15m, 15m, 0m, 0m, 0m, 15m }, new[] { localLine, interLine }.SelectMany(l => new[] { "CGST", "SGST", "IGST" }.Select(c => (decimal)l[c])));
 
             JArray print = (JArray)Site.Post("api/Order/fetchOrder_PrintBill", new { ID = firstId.ToString() });
             Assert.Equal(bill.ToString(), print.ToString());
@@ -69,6 +80,8 @@ namespace eStockApp.Tests
             Assert.Equal(new[] { 3m, 5m }, tax.Select(t => (decimal)t["TaxRate"]));
             Assert.Equal(new[] { 30m, 100m }, tax.Select(t => (decimal)t["TotalGST"]));
             Assert.Equal(new[] { 1000m, 2000m }, tax.Select(t => (decimal)t["TaxableValue"]));
+            Assert.Equal(new[] { 15m, 50m, 15m, 50m, 0m, 0m }, new[] { "CGST", "SGST", "IGST" }.SelectMany(c => tax.Select(t => (decimal)t[c])));
+            Assert.Equal(15m, (decimal)Site.Post("api/Order/fetchOrder_PrintBill_TaxDetail", new { ID = secondId.ToString() }).Single()["IGST"]);
         }
 
         [Fact]
@@ -106,13 +119,14 @@ namespace eStockApp.Tests
             Site.Post("api/Order/SaveOrder", Order("B", day, parties[0], "", 200m, 206m));
             Site.Post("api/Order/SaveOrder", Order("C", day, parties[1], "", 1000m, 1050m));
             Site.Post("api/Order/SaveOrder", Order("D", day, parties[2], "", 50m, 53m));
+            Site.Post("api/Order/SaveOrder", Order("Walk-in", day, "", "", 20m, 21m)); // no party: the company's state (27)
 
             JArray result = (JArray)Site.Post("api/Order/fetchSaleStateWise", new { FromDate = day, ToDate = day });
             JToken first = result.Single(s => (string)s["ID"] == states[0]), second = result.Single(s => (string)s["ID"] == "07");
-            Assert.Equal(1359m, (decimal)first["BillAmt"]);
+            Assert.Equal(1380m, (decimal)first["BillAmt"]);
             Assert.Equal(53m, (decimal)second["BillAmt"]);
             Assert.Equal("Maharashtra", (string)first["Status"]);
-            Assert.Equal(new[] { 309m, 1050m }, first["OrderDetail"].Select(p => (decimal)p["Amt"]).OrderBy(a => a));
+            Assert.Equal(new[] { 21m, 309m, 1050m }, first["OrderDetail"].Select(p => (decimal)p["Amt"]).OrderBy(a => a));
             Assert.Equal("Addr", (string)second["OrderDetail"].Single()["PartyAdd"]);
             Assert.Equal("98450", (string)second["OrderDetail"].Single()["PartyPhone"]);
         }
