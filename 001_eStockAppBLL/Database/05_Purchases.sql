@@ -93,9 +93,9 @@ BEGIN
     NULL AS ItemRemarks, NULL AS Size, NULL AS Bag, d.Qty, d.Rate, i.Item_MRP AS MRP, NULL AS DisPerc, NULL AS DisAmt,
     IF(vLocal, 'Local', 'Interstate') AS GSTType,
     ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
-    IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
-    IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
-    IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST, d.TotalAmount - d.TaxableValue AS TotalGST, d.TaxableValue,
+    fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'C') AS CGST,
+    fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'S') AS SGST,
+    fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'I') AS IGST, d.TotalAmount - d.TaxableValue AS TotalGST, d.TaxableValue,
     d.TotalAmount, NULL AS CreditAcc, NULL AS RecAmt, NULL AS PurPrice, NULL AS `Date`, d.OrderID AS ONo, NULL AS CessAmt,
     NULL AS CessPer, NULL AS CommAmt, NULL AS CommPer, NULL AS IsGarment, NULL AS IsExport, NULL AS MfgDate, NULL AS ExpDate,
     NULL AS LotNo, NULL AS RackNo, NULL AS BoxNo, NULL AS BoxSuq, NULL AS Disc2Per, NULL AS Disc2Amt

@@ -131,8 +131,8 @@ BEGIN
 END$$
 
 -- The bill of one order (header ID): one row per line, the header repeated on each, with the line's
--- GST split: GSTType 'Local' (CGST and SGST half the tax each, CGST taking an odd paisa) when the sale
--- stays in the company's state (fnGstLocal), else 'Interstate' (IGST the whole tax).
+-- GST split (fnGstPart): GSTType 'Local' when the sale stays in the company's state (fnGstLocal), else
+-- 'Interstate'.
 CREATE OR REPLACE PROCEDURE Sp_FetchOrderDetail_Print(IN InvoiceNo VARCHAR(50))
 BEGIN
   DECLARE vLocal BOOLEAN DEFAULT fnGstLocal((SELECT h.DebitAcc FROM tblOrderHD h WHERE h.ID = InvoiceNo));
@@ -142,9 +142,9 @@ BEGIN
          d.TagNo AS Barcode, d.ItemId, i.Item_Name AS ItemName, i.Item_HSN_Code AS HSN, d.Qty, d.Rate, d.TaxableValue,
          ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
          d.TotalAmount - d.TaxableValue AS TotalGST, IF(vLocal, 'Local', 'Interstate') AS GSTType,
-         IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
-         IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
-         IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST, d.TotalAmount
+         fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'C') AS CGST,
+         fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'S') AS SGST,
+         fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'I') AS IGST, d.TotalAmount
   FROM tblOrderHD h
   JOIN tblOrderDT d ON d.OrderID = h.ID
   LEFT JOIN tblItem i ON i.Item_Id = d.ItemId
@@ -167,9 +167,9 @@ BEGIN
          SUM(t.IGST) AS IGST, SUM(t.TotalGST) AS TotalGST, SUM(t.TotalAmount) AS TotalAmount
   FROM (SELECT ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
                d.TaxableValue, d.TotalAmount - d.TaxableValue AS TotalGST, d.TotalAmount,
-               IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
-               IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
-               IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST
+               fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'C') AS CGST,
+               fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'S') AS SGST,
+               fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'I') AS IGST
         FROM tblOrderDT d WHERE d.OrderID = OrderID) t
   GROUP BY t.TaxRate
   ORDER BY t.TaxRate;
@@ -202,9 +202,9 @@ BEGIN
          NULL AS ItemRemarks, NULL AS Size, NULL AS Bag, d.Qty, d.Rate, i.Item_MRP AS MRP, NULL AS DisPerc,
          NULL AS DisAmt, ROUND((d.TotalAmount - d.TaxableValue) * 100 / NULLIF(d.TaxableValue, 0), 2) AS TaxRate,
          IF(vLocal, 'Local', 'Interstate') AS GSTType,
-         IF(vLocal, ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS CGST,
-         IF(vLocal, d.TotalAmount - d.TaxableValue - ROUND((d.TotalAmount - d.TaxableValue) / 2, 2), 0) AS SGST,
-         IF(vLocal, 0, d.TotalAmount - d.TaxableValue) AS IGST, d.TotalAmount - d.TaxableValue AS TotalGST, d.TaxableValue,
+         fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'C') AS CGST,
+         fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'S') AS SGST,
+         fnGstPart(vLocal, d.TotalAmount - d.TaxableValue, 'I') AS IGST, d.TotalAmount - d.TaxableValue AS TotalGST, d.TaxableValue,
          d.TotalAmount, NULL AS CreditAcc, NULL AS RecAmt, NULL AS PurPrice, NULL AS `Date`, d.OrderID AS ONo,
          NULL AS CessAmt, NULL AS CessPer, NULL AS CommAmt, NULL AS CommPer, NULL AS IsGarment, NULL AS IsExport,
          NULL AS MfgDate, NULL AS ExpDate, NULL AS LotNo, NULL AS RackNo, NULL AS BoxNo, NULL AS BoxSuq,
@@ -215,10 +215,10 @@ BEGIN
 END$$
 
 -- Net sales in the range by the party's state (the ledger's State holds the GST state code; '7' is '07');
--- an order with no party, or whose party has no state, counts under the company's state (its GSTIN's first two digits).
+-- an order with no party, or whose party has no state, counts under the company's state (fnCompanyState).
 CREATE OR REPLACE PROCEDURE sp_fetchStateWiseSale(IN SDate VARCHAR(30), IN EDate VARCHAR(30))
 BEGIN
-  DECLARE vCo VARCHAR(2) DEFAULT (SELECT LEFT(c.GSTIN, 2) FROM tblCompany c ORDER BY c.CompanyId LIMIT 1);
+  DECLARE vCo VARCHAR(2) DEFAULT fnCompanyState();
   SELECT st.StateCode, st.StateName, SUM(h.NetAmt) AS Amt
   FROM tblOrderHD h
   LEFT JOIN tblAccLedger p ON p.Acc_Led_code = h.DebitAcc
@@ -232,7 +232,7 @@ END$$
 -- orders with no party go by the order's customer name and address.
 CREATE OR REPLACE PROCEDURE sp_fetchPartyWiseSale(IN SDate VARCHAR(30), IN EDate VARCHAR(30), IN StateId VARCHAR(20))
 BEGIN
-  DECLARE vCo VARCHAR(2) DEFAULT (SELECT LEFT(c.GSTIN, 2) FROM tblCompany c ORDER BY c.CompanyId LIMIT 1);
+  DECLARE vCo VARCHAR(2) DEFAULT fnCompanyState();
   SELECT p.Acc_Led_code AS DebitAcc, IFNULL(p.Acc_Led_Name, h.Name) AS Name, IFNULL(p.addr1, h.Address) AS Address,
          p.mobile AS Phone, SUM(h.NetAmt) AS NetAmt
   FROM tblOrderHD h

@@ -124,6 +124,11 @@ BEGIN
   RETURN LEAST(n, IFNULL(Duration, n));
 END$$
 
+-- The member row (tblKittyMain.ID) a payment of customer PartyID into kitty KId counts for: the one it
+-- names (PartyKittyId), else the customer's first member row in that kitty.
+CREATE OR REPLACE FUNCTION fnKittyPaymentMember(PartyKittyId INT, KId INT, PartyID INT) RETURNS INT READS SQL DATA
+  RETURN IFNULL(NULLIF(PartyKittyId, 0), (SELECT MIN(f.ID) FROM tblKittyMain f WHERE f.KId = KId AND f.PartyID = PartyID))$$
+
 -- ---------------------------------------------------------------- kitty masters (dalKittyMaster)
 
 -- One kitty by KId; every kitty when Kid is empty.
@@ -222,13 +227,12 @@ BEGIN
   ORDER BY m.KId;
 END$$
 
--- The members of a kitty; IsPayment Y when a payment was made for that member row (PartyKittyId; a payment
--- naming none counts for the customer's first member row in the kitty).
+-- The members of a kitty; IsPayment Y when a payment was made for that member row (fnKittyPaymentMember).
 CREATE OR REPLACE PROCEDURE sp_FatchKittyMainDT(IN Kid VARCHAR(100))
 BEGIN
   SELECT m.PartyID, m.Party, m.Value, m.Code,
-    IF(EXISTS (SELECT 1 FROM tblKittyHD h WHERE h.Kittyid = m.KId AND h.Customerid = m.PartyID AND IFNULL(NULLIF(h.PartyKittyId, 0),
-      (SELECT MIN(f.ID) FROM tblKittyMain f WHERE f.KId = m.KId AND f.PartyID = m.PartyID)) = m.ID), 'Y', 'N') AS IsPayment
+    IF(EXISTS (SELECT 1 FROM tblKittyHD h WHERE h.Kittyid = m.KId AND h.Customerid = m.PartyID
+      AND fnKittyPaymentMember(h.PartyKittyId, m.KId, m.PartyID) = m.ID), 'Y', 'N') AS IsPayment
   FROM tblKittyMain m
   WHERE m.KId = fnKittyKey(Kid)
   ORDER BY m.ID;
@@ -390,7 +394,7 @@ END$$
 
 -- For member Code of kitty KittyId: each instalment (Month, MonthName, due Date, Amount) beside
 -- what was paid for that month (Paid, PaidDate, Remarks) by the payments for that member row
--- (PartyKittyId; a payment naming none counts for the customer's first member row in the kitty).
+-- (fnKittyPaymentMember).
 CREATE OR REPLACE PROCEDURE sp_fetchCustomerKittyInstallment_And_Payment(IN MobileNo VARCHAR(15), IN Code VARCHAR(50),
   IN KittyId VARCHAR(100))
 BEGIN
@@ -405,8 +409,8 @@ BEGIN
     IFNULL(SUM(d.Amount), 0) AS Paid, MAX(h.Date) AS PaidDate, GROUP_CONCAT(d.Remarks SEPARATOR ', ') AS Remarks
   FROM mem JOIN n ON n.Month <= mem.Duration
     LEFT JOIN (tblKittyDT d JOIN tblKittyHD h ON h.id = d.HDid)
-      ON h.Kittyid = mem.KId AND h.Customerid = mem.PartyID AND d.Month = n.Month AND IFNULL(NULLIF(h.PartyKittyId, 0),
-        (SELECT MIN(f.ID) FROM tblKittyMain f WHERE f.KId = mem.KId AND f.PartyID = mem.PartyID)) = mem.ID
+      ON h.Kittyid = mem.KId AND h.Customerid = mem.PartyID AND d.Month = n.Month
+        AND fnKittyPaymentMember(h.PartyKittyId, mem.KId, mem.PartyID) = mem.ID
   GROUP BY mem.ID, n.Month
   ORDER BY mem.ID, n.Month;
 END$$

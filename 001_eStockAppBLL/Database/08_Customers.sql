@@ -190,9 +190,9 @@ BEGIN
   ORDER BY c.Cname, c.Cid, m.ID;
 END$$
 
--- The payments of customer PartyID under member Code (those naming that member row as PartyKittyId; one
--- naming none counts for the customer's first member row in the kitty), with the months paid, the modes
--- and their references (one entry per mode) and the running Balance; empty means all.
+-- The payments of customer PartyID under member Code (those that count for that member row,
+-- fnKittyPaymentMember), with the months paid, the modes and their references (one entry per mode)
+-- and the running Balance; empty means all.
 CREATE OR REPLACE PROCEDURE sp_FatchPassBook(IN PartyID VARCHAR(20), IN Code VARCHAR(50))
 BEGIN
   SELECT h.id, DATE_FORMAT(h.Date, '%Y-%m-%d') AS Date, m.PartyID, c.Cname, m.KId AS Kittyid, k.KittyName, m.Code,
@@ -201,8 +201,8 @@ BEGIN
     (SELECT GROUP_CONCAT(IFNULL(b.RefNo, '') ORDER BY b.PayId) FROM tblKittyBank b WHERE b.HDid = h.id) AS RefNo,
     h.Amount, SUM(h.Amount) OVER (PARTITION BY m.ID ORDER BY h.Date, h.id) AS Balance
   FROM tblKittyMain m JOIN tblKittyMaster k ON k.KId = m.KId
-    JOIN tblKittyHD h ON h.Kittyid = m.KId AND h.Customerid = m.PartyID AND IFNULL(NULLIF(h.PartyKittyId, 0),
-      (SELECT MIN(f.ID) FROM tblKittyMain f WHERE f.KId = m.KId AND f.PartyID = m.PartyID)) = m.ID
+    JOIN tblKittyHD h ON h.Kittyid = m.KId AND h.Customerid = m.PartyID
+      AND fnKittyPaymentMember(h.PartyKittyId, m.KId, m.PartyID) = m.ID
     LEFT JOIN tblCustomer c ON c.Cid = m.PartyID
   WHERE (NULLIF(PartyID, '') IS NULL OR m.PartyID = PartyID) AND (NULLIF(Code, '') IS NULL OR m.Code = TRIM(Code))
   ORDER BY m.ID, h.Date, h.id;
