@@ -94,7 +94,7 @@ namespace eStockApp.Tests
         [Fact]
         public void OtpIsTextedAndOnlyItsCodeValidatesOnceWithinFiveMinutes()
         {
-            string mobile = NewMobile(), other = NewMobile();
+            string mobile = NewMobile(), other = "+91" + NewMobile();
             string otp = (string)((JArray)Site.Post("api/Customer/CustomerOTP", new { Mobile = mobile })).Single()["OTP"];
             Assert.Matches("^[0-9]{6}$", otp);
             string sent = File.ReadAllText(Path.Combine(Site.RunFolder, "sms.log"));
@@ -108,8 +108,9 @@ namespace eStockApp.Tests
             Assert.Equal(JTokenType.Null, ok["Cid"].Type);
             Assert.Empty(Site.Post("api/Customer/CustomerOTP_Validate", new { Mobile = mobile, OTP = otp }));
 
-            // A code older than five minutes no longer validates.
+            // A code older than five minutes no longer validates. A number with its country code is texted as written.
             otp = (string)Site.Post("api/Customer/CustomerOTP", new { Mobile = other })[0]["OTP"];
+            Assert.Contains(other + " OTP for signing up with Demo Store is " + otp, File.ReadAllText(Path.Combine(Site.RunFolder, "sms.log")));
             Site.Sql("UPDATE tblCustomerOTP SET CreatedAt = NOW() - INTERVAL 6 MINUTE WHERE Mobile = @m", "@m", other);
             Assert.Empty(Site.Post("api/Customer/CustomerOTP_Validate", new { Mobile = other, OTP = otp }));
 

@@ -98,6 +98,9 @@ namespace eStockApp.Tests
             // No members, or no such kitty: refused and rolled back, so the members stay as they were.
             Assert.Equal("Order Deail Not Found", Site.Refused("api/KittyMain/SaveKittyMain", new { ID = kid, kittyName = kid, KittyMain = new object[0] }));
             Assert.Contains("Kitty not found", Site.Refused("api/KittyMain/SaveKittyMain", new { ID = "0", kittyName = Site.Unique("none"), KittyMain = new[] { Member(ca, a, codeA) } }));
+            // A member that fails to save rolls back the removal of the others and leaves no lock on them.
+            Assert.Contains("12,000", Site.Refused("api/KittyMain/SaveKittyMain", new { ID = kid, kittyName = kid, KittyMain = new[] { new { PartyID = ca, Party = a, Value = "12,000", Code = codeA } } }));
+            Assert.Equal(1, Site.Count("SET SESSION innodb_lock_wait_timeout = 1; SELECT COUNT(*) FROM tblKittyMain WHERE KId = @k FOR UPDATE", "@k", kid));
             Assert.Equal(new[] { codeB2 }, fetch()["KittyMain"].Select(m => (string)m["Code"]));
 
             // The app adds one member without removing the others, and gets the new member row back.

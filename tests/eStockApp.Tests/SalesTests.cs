@@ -211,13 +211,19 @@ namespace eStockApp.Tests
         }
 
         [Fact]
-        public void AnOrderWithNoLinesIsRefusedAndNothingIsSaved()
+        public void AnOrderWithNoLinesOrABadLineIsRefusedAndNothingIsSaved()
         {
             foreach (string route in new[] { "api/Order/SaveOrder", "api/Order/SaveOrder_Data" })
             {
                 string name = Site.Unique("Empty");
                 Assert.Equal("Order Deail Not Found", Site.Refused(route, Order(name, Today, "", "")));
                 Assert.Equal(0, Site.Count("SELECT COUNT(*) FROM tblOrderHD WHERE Name = @n", "@n", name));
+
+                // A line that fails to save rolls the header back and leaves no lock on the orders.
+                JObject badLine = JObject.FromObject(Order(name, Today, "", "", 1000m, 1030m));
+                badLine["OrderDetail"][0]["Rate"] = "1,000";
+                Assert.Contains("1,000", Site.Refused(route, badLine));
+                Assert.Equal(0, Site.Count("SET SESSION innodb_lock_wait_timeout = 1; SELECT COUNT(*) FROM tblOrderHD WHERE Name = @n FOR UPDATE", "@n", name));
             }
         }
     }

@@ -24,12 +24,10 @@ namespace eStockApp_BLL.Dal
             clsUtilities Util = new clsUtilities();
 
             string InvoiceID = "";
-            // The connection is opened and the transaction begun before the try block. A failure
-            // at this point therefore skips the finally cleanup.
             con = Util.getSqlConnect();
-            tran = con.BeginTransaction();
             try
             {
+                tran = con.BeginTransaction();
                 // There is no else branch. A connection that is not open returns an empty table
                 // instead of throwing.
                 if (con.State == ConnectionState.Open)

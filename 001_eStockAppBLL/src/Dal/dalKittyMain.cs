@@ -27,11 +27,11 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();
             clsUtilities _dr = new clsUtilities();
             con = _dr.getSqlConnect();
-            // The transaction is begun before the open-state check, so getSqlConnect must hand
-            // back an already open connection or BeginTransaction throws first.
-            SqlTransaction transaction = con.BeginTransaction();
             try
             {
+                // The transaction is begun before the open-state check, so getSqlConnect must hand
+                // back an already open connection or BeginTransaction throws first.
+                SqlTransaction transaction = con.BeginTransaction();
                 List<clsKittyMainDT> items = objKitty.KittyMain;
                 if (con.State == ConnectionState.Open)
                 {
@@ -91,6 +91,13 @@ namespace eStockApp_BLL.Dal
                 // Rethrowing with "throw ex" resets the stack trace to this line.
                 throw ex;
             }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+                con = null;
+                _dr.CloseSqlConnection();
+            }
             return Message;
         }
 
@@ -132,8 +139,6 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("KittyAmt", objKitty.KittyAmt));
 
 
-                    // Unlike the other methods this one has no finally block, so the connection is
-                    // neither closed nor disposed here.
                     dtLocData = _dr.getRecords_DT("sp_SavetblKittyMain_Android", paramList.ToArray(), con);
 
 
@@ -149,6 +154,13 @@ namespace eStockApp_BLL.Dal
             {
                 string E = ex.Message;
                 throw ex;
+            }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+                con = null;
+                _dr.CloseSqlConnection();
             }
             return dtLocData;
         }

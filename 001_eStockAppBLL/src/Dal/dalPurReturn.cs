@@ -30,11 +30,9 @@ namespace eStockApp_BLL.Dal
             clsUtilities util = new clsUtilities();
             string orderId = "";
             myConnection = util.getSqlConnect();
-            // The transaction begins outside the try block, so a failure to connect or begin skips
-            // the finally cleanup.
-            dbTrans = myConnection.BeginTransaction();
             try
             {
+                dbTrans = myConnection.BeginTransaction();
                 // A null OrderDetail throws at the Count check, after the header procedure has run
                 // inside the transaction that is never committed.
                 List<clsPurReturnDT> lstPurDT = objPur.OrderDetail;

@@ -22,9 +22,9 @@ namespace eStockApp_BLL.Dal
             clsUtilities obj = new clsUtilities();
             string insertedOrderNo = "";
             conSql = obj.getSqlConnect();
-            sqlTran = conSql.BeginTransaction();
             try
             {
+                sqlTran = conSql.BeginTransaction();
                 List<eStockApp_BLL.Model.clsSaleDT> OrderDetailArr = objSale.OrderDetail;
 
                 if (conSql.State == ConnectionState.Open)
@@ -104,6 +104,13 @@ namespace eStockApp_BLL.Dal
                 string message = ex.Message;
                 throw ex;
             }
+            finally
+            {
+                conSql.Close();
+                conSql.Dispose();
+                conSql = null;
+                obj.CloseSqlConnection();
+            }
             return dt;
         }
 
@@ -122,9 +129,9 @@ namespace eStockApp_BLL.Dal
             clsUtilities obj = new clsUtilities();
             string insertedOrderNo = "";
             conSql = obj.getSqlConnect();
-            sqlTran = conSql.BeginTransaction();
             try
             {
+                sqlTran = conSql.BeginTransaction();
                 List<eStockApp_BLL.Model.clsSaleDT> OrderDetailArr = objSale.OrderDetail;
 
                 if (conSql.State == ConnectionState.Open)
@@ -192,6 +199,13 @@ namespace eStockApp_BLL.Dal
             {
                 string message = ex.Message;
                 throw ex;
+            }
+            finally
+            {
+                conSql.Close();
+                conSql.Dispose();
+                conSql = null;
+                obj.CloseSqlConnection();
             }
             return dt;
         }

@@ -13,8 +13,8 @@ namespace eStockApp_BLL.Dal
 
         /// <summary>
         /// Saves a zone header and its area rows in one transaction: either all of them commit or
-        /// none do. The connection and transaction are opened before the try block, so a failure in
-        /// getSqlConnect or BeginTransaction escapes without reaching the catch.
+        /// none do. The connection is opened before the try block, so a failure in getSqlConnect
+        /// escapes without reaching the catch.
         /// </summary>
         public String SaveZone(clsZoneHD objZoneHD)
         {
@@ -28,10 +28,10 @@ namespace eStockApp_BLL.Dal
             clsUtilities utilities = new clsUtilities();
             string HdId = "";
             connection = utilities.getSqlConnect();
-            tran = connection.BeginTransaction();
 
             try
             {
+                tran = connection.BeginTransaction();
                 // A null ZoneDT makes the Count check below throw a NullReferenceException.
                 List<clsZoneDT> objZoneDT = objZoneHD.ZoneDT;
 
@@ -101,6 +101,13 @@ namespace eStockApp_BLL.Dal
             {
                 retMsg = ex.Message;
                 throw ex;
+            }
+            finally
+            {
+                connection.Close();
+                connection.Dispose();
+                connection = null;
+                utilities.CloseSqlConnection();
             }
             return retMsg;
         }

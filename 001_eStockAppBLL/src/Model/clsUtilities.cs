@@ -16,7 +16,7 @@ namespace eStockApp_BLL.Model
         private static string ServerUName = "";
         private static string DatabaseName = "";
 
-        private static string enkey = "ENCRYPTION_KEY_PLACEHOLDER";
+        private static string enkey = ConfigurationManager.AppSettings["EncryptionKey"];
         private SqlConnection sqlConnection = null;
         private SqlDataReader rdr = null;
 
@@ -315,7 +315,7 @@ namespace eStockApp_BLL.Model
                 string responseData = null;
                 string strPOST = null;
 
-                strPOST = ConfigurationManager.AppSettings["SmsGateway"] + "sms?auth=SMS_AUTH_TOKEN_PLACEHOLDER&msisdn=" + strMobile_Number + "&senderid=SENDID&message=" + strMessage;
+                strPOST = ConfigurationManager.AppSettings["SmsGateway"] + "sms?auth=SMS_AUTH_TOKEN_PLACEHOLDER&msisdn=" + Uri.EscapeDataString(strMobile_Number) + "&senderid=SENDID&message=" + Uri.EscapeDataString(strMessage);
 
                 req = (HttpWebRequest)WebRequest.Create(strPOST);
 
