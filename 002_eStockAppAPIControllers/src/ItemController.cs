@@ -88,10 +88,10 @@ namespace eStockApp_API.Controllers
                     var task = await file.Value;
                     {
                         strFileName = DateTime.Now.ToString("dd-MM-yyyy") + "_" +
-                             DateTime.Now.ToString("hh-mm-ss") + "_" +
+                             DateTime.Now.ToString("HH-mm-ss") + "_" +
                              Path.GetFileName((file.Key.ToString()).Replace(@"""", "")) + ".jpeg";
                         strFilePath = root + "/" + strFileName;
-                        using (Stream file1 = File.OpenWrite(strFilePath))
+                        using (Stream file1 = File.Create(strFilePath))
                         {
                             task.CopyTo(file1);
                         }
