@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -108,8 +107,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();
             clsUtilities objUtility = new clsUtilities();
             string message = "";
-            // txtinfo is never read in this method.
-            TextInfo txtinfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = objUtility.getSqlConnect();
@@ -283,7 +280,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();
             clsUtilities objUtility = new clsUtilities();
             string message = "";
-            TextInfo txtinfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = objUtility.getSqlConnect();

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -22,7 +21,6 @@ namespace eStockApp_BLL.Dal
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
             clsUtilities Util = new clsUtilities();
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             DataTable dt = new DataTable();
 
             try
@@ -80,7 +78,6 @@ namespace eStockApp_BLL.Dal
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
             clsUtilities Util = new clsUtilities();
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             DataTable dt = new DataTable();
 
             try
@@ -126,7 +123,6 @@ namespace eStockApp_BLL.Dal
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
             clsUtilities Util = new clsUtilities();
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             DataTable dt = new DataTable();
 
             try

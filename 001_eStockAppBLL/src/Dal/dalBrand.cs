@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -72,7 +71,6 @@ namespace eStockApp_BLL.Dal
             clsUtilities objUtility = new clsUtilities();
             string message = "";
 
-            TextInfo txtinfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = objUtility.getSqlConnect();
@@ -119,7 +117,6 @@ namespace eStockApp_BLL.Dal
             clsUtilities objUtility = new clsUtilities();
             string message = "";
 
-            TextInfo txtinfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = objUtility.getSqlConnect();

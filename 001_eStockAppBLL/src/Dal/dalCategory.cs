@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Data;
 using eStockApp_BLL.Model;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -63,8 +62,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection conn = new SqlConnection();
             clsUtilities objclsUtil = new clsUtilities();
             string ReturnValue = "";
-            // textInfo is created but never read.
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
 
             try
             {
@@ -115,7 +112,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection conn = new SqlConnection();
             clsUtilities objclsUtil = new clsUtilities();
             string ReturnValue = "";
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
 
             try
             {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Data;
 using eStockApp_BLL.Model;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -63,7 +62,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection conn = new SqlConnection();
             clsUtilities objclsUtil = new clsUtilities();
             string ReturnValue = "";
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
 
             try
             {
@@ -110,7 +108,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection conn = new SqlConnection();
             clsUtilities objclsUtil = new clsUtilities();
             string ReturnValue = "";
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
 
             try
             {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -107,8 +106,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection sqlCnn = new SqlConnection();
             clsUtilities objUtil = new clsUtilities();
             string strErrMsg = "";
-            // myTI is created but never read in this method.
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 {
@@ -161,7 +158,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection sqlCnn = new SqlConnection();
             clsUtilities objUtil = new clsUtilities();
             string strErrMsg = "";
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 {
@@ -375,7 +371,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection sqlCnn = new SqlConnection();
             clsUtilities objUtil = new clsUtilities();
             string strErrMsg = "";
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 {

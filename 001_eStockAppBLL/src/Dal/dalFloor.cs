@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -64,7 +63,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();
             clsUtilities Util = new clsUtilities();
             string srtn = "";
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = Util.getSqlConnect();
@@ -117,7 +115,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();
             clsUtilities Util = new clsUtilities();
             string srtn = "";
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = Util.getSqlConnect();

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -105,8 +104,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();
             clsUtilities _dr = new clsUtilities();
             string Message = "";
-            // myTI is built but never read in this method.
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = _dr.getSqlConnect();
@@ -156,7 +153,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();
             clsUtilities _dr = new clsUtilities();
             string Message = "";
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = _dr.getSqlConnect();

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Globalization;
 using System.Linq;
 
 
@@ -65,8 +64,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection myConnection = new SqlConnection();
             clsUtilities util = new clsUtilities();
             string result = "";
-            // rInfo is created but never read.
-            TextInfo rInfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 myConnection = util.getSqlConnect();
@@ -127,7 +124,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection myConnection = new SqlConnection();
             clsUtilities util = new clsUtilities();
             string result = "";
-            TextInfo rInfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 myConnection = util.getSqlConnect();

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using eStockApp_BLL.Model;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -24,7 +23,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection objConnection = new SqlConnection();
             clsUtilities objclsUtilities = new clsUtilities();
             string result = "";
-            TextInfo ti = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 objConnection = objclsUtilities.getSqlConnect();

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 
 using eStockApp_BLL.Model;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -55,7 +54,6 @@ namespace eStockApp_BLL.Dal
 
             string msg = "";
 
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
 
             try
             {
@@ -97,7 +95,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection con = new SqlConnection();//initialising connection class
             clsUtilities objClsUtilities = new clsUtilities();//initialising utitlity class
             string msg = "";
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
 
             try
             {

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 
 using eStockApp_BLL.Model;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -57,7 +56,6 @@ namespace eStockApp_BLL.Dal
             clsUtilities objClsUtilities = new clsUtilities();//initialising utitlity class
 
             string msg = "";
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
             try
             {
 
@@ -99,7 +97,6 @@ namespace eStockApp_BLL.Dal
             clsUtilities objClsUtilities = new clsUtilities();//initialising utitlity class
             string msg = "";
 
-            TextInfo myTI = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 con = objClsUtilities.getSqlConnect();

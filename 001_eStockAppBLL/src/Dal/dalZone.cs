@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using eStockApp_BLL.Model;
-using System.Globalization;
 
 namespace eStockApp_BLL.Dal
 {
@@ -208,7 +207,6 @@ namespace eStockApp_BLL.Dal
             SqlConnection connection = new SqlConnection();
             clsUtilities utilities = new clsUtilities();
             string retMsg = "";
-            TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
             try
             {
                 connection = utilities.getSqlConnect();
