@@ -53,7 +53,6 @@ namespace eStockApp_BLL.Dal
             }
             catch (Exception ex)
             {
-                String str = ex.Message.ToString();
                 throw ex;
             }
             finally
@@ -101,7 +100,6 @@ namespace eStockApp_BLL.Dal
             }
             catch (Exception ex)
             {
-                String str = ex.Message.ToString();
                 throw ex;
             }
             finally
@@ -146,7 +144,6 @@ namespace eStockApp_BLL.Dal
             }
             catch (Exception ex)
             {
-                String str = ex.Message.ToString();
                 throw ex;
             }
             finally

@@ -71,7 +71,6 @@ namespace eStockApp_BLL.Dal
             }
             catch(Exception ex)
             {
-                String str = ex.Message;
                 throw ex;
             }
             finally

@@ -118,7 +118,6 @@ namespace eStockApp_BLL.Dal
             }
             catch (Exception ex)
             {
-                string strErrMsg=ex.Message;
                 throw ex;
             }
             finally

@@ -152,7 +152,6 @@ namespace eStockApp_BLL.Dal
             }
             catch (Exception ex)
             {
-                string E = ex.Message;
                 throw ex;
             }
             finally

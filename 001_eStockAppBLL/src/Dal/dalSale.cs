@@ -101,7 +101,6 @@ namespace eStockApp_BLL.Dal
             }
             catch (Exception ex)
             {
-                string message = ex.Message;
                 throw ex;
             }
             finally
@@ -197,7 +196,6 @@ namespace eStockApp_BLL.Dal
             }
             catch (Exception ex)
             {
-                string message = ex.Message;
                 throw ex;
             }
             finally
