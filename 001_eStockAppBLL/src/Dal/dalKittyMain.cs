@@ -25,8 +25,8 @@ namespace eStockApp_BLL.Dal
             DataTable dtLocData = new DataTable();
             string Message = "";
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
-            con = _dr.getSqlConnect();
+            clsUtilities objUtil = new clsUtilities();
+            con = objUtil.getSqlConnect();
             try
             {
                 // The transaction is begun before the open-state check, so getSqlConnect must hand
@@ -40,7 +40,7 @@ namespace eStockApp_BLL.Dal
                     // The delete is keyed by kittyName while each insert below passes ID as well,
                     // so both must identify the same kitty for the replace to line up.
                     paramList.Add(new SqlParameter("@Kid", objKitty.kittyName));
-                    _dr.RunNonQuery("sp_DeleteKittyMainDT", paramList.ToArray(), con, transaction);
+                    objUtil.RunNonQuery("sp_DeleteKittyMainDT", paramList.ToArray(), con, transaction);
                     // An empty item list is refused; rolling back here keeps the delete above from
                     // removing every member entry of the kitty.
                     if (items.Count > 0)
@@ -70,7 +70,7 @@ namespace eStockApp_BLL.Dal
 
                             // Every insert shares the connection and transaction, so one failing
                             // row undoes the delete and all earlier inserts.
-                            _dr.RunNonQuery("sp_SavetblKittyMain", paramList.ToArray(), con, transaction);
+                            objUtil.RunNonQuery("sp_SavetblKittyMain", paramList.ToArray(), con, transaction);
 
                         }
                     }
@@ -96,7 +96,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return Message;
         }
@@ -110,8 +110,8 @@ namespace eStockApp_BLL.Dal
             List<SqlParameter> paramList = new List<SqlParameter>();
             DataTable dtLocData = new DataTable();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
-            con = _dr.getSqlConnect();
+            clsUtilities objUtil = new clsUtilities();
+            con = objUtil.getSqlConnect();
             try
             {
 
@@ -139,7 +139,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("KittyAmt", objKitty.KittyAmt));
 
 
-                    dtLocData = _dr.getRecords_DT("sp_SavetblKittyMain_Android", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_SavetblKittyMain_Android", paramList.ToArray(), con);
 
 
                 }
@@ -159,7 +159,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
@@ -174,14 +174,14 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
-            DataTable dtLocData_ = new DataTable();
+            DataTable dtMembers = new DataTable();
             List<clsKittyMain> itemList = new List<clsKittyMain>();
             
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -189,54 +189,54 @@ namespace eStockApp_BLL.Dal
 
                     paramList.Add(new SqlParameter("@Kid", obj.ID));
 
-                    dtLocData = _dr.getRecords_DT("sp_FatchKittyMainHd", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FatchKittyMainHd", paramList.ToArray(), con);
                     if (dtLocData.Rows.Count > 0)
                     {
                         foreach (DataRow dr in dtLocData.Rows)
                         {
-                            clsKittyMain Items = new clsKittyMain();
+                            clsKittyMain kitty = new clsKittyMain();
 
                             // Every column is read with ToString, so a database NULL becomes an
                             // empty string, not null.
-                            Items.ID = dr["ID"].ToString();
-                            Items.SDate = dr["SDate"].ToString();
-                            Items.EDate = dr["EDate"].ToString();
-                            Items.kittyName = dr["kittyName"].ToString();
-                            Items.IsAdjusted = dr["IsAdjusted"].ToString();
-                            Items.Draw = dr["Draw"].ToString();
-                            Items.AdjDate = dr["AdjDate"].ToString();
-                            Items.InvoiceNo = dr["InvoiceNo"].ToString();
+                            kitty.ID = dr["ID"].ToString();
+                            kitty.SDate = dr["SDate"].ToString();
+                            kitty.EDate = dr["EDate"].ToString();
+                            kitty.kittyName = dr["kittyName"].ToString();
+                            kitty.IsAdjusted = dr["IsAdjusted"].ToString();
+                            kitty.Draw = dr["Draw"].ToString();
+                            kitty.AdjDate = dr["AdjDate"].ToString();
+                            kitty.InvoiceNo = dr["InvoiceNo"].ToString();
 
-                            Items.ActualKittyAmt = dr["ActualKittyAmt"].ToString();
-                            Items.KittyAmt = dr["KittyAmt"].ToString();
+                            kitty.ActualKittyAmt = dr["ActualKittyAmt"].ToString();
+                            kitty.KittyAmt = dr["KittyAmt"].ToString();
 
 
-                            Items.KittyMain = new List<clsKittyMainDT>();
+                            kitty.KittyMain = new List<clsKittyMainDT>();
                             paramList = new List<SqlParameter>();
                             // Detail rows are fetched by the header row's own ID, not by obj.ID,
                             // so each header gets only its own members.
                             paramList.Add(new SqlParameter("@Kid", dr["ID"].ToString()));
-                            dtLocData_ = _dr.getRecords_DT("sp_FatchKittyMainDT", paramList.ToArray(), con);
+                            dtMembers = objUtil.getRecords_DT("sp_FatchKittyMainDT", paramList.ToArray(), con);
                             // A header with no member rows is still returned, with an empty
                             // KittyMain list.
-                            if (dtLocData_.Rows.Count > 0)
+                            if (dtMembers.Rows.Count > 0)
                             {
-                                foreach (DataRow dr_ in dtLocData_.Rows)
+                                foreach (DataRow drMember in dtMembers.Rows)
                                 {
 
-                                    clsKittyMainDT Items_ = new clsKittyMainDT();
+                                    clsKittyMainDT member = new clsKittyMainDT();
 
-                                    Items_.PartyID = dr_["PartyID"].ToString();
-                                    Items_.Party = dr_["Party"].ToString();
-                                    Items_.Value = dr_["Value"].ToString();
-                                    Items_.Code = dr_["Code"].ToString();
+                                    member.PartyID = drMember["PartyID"].ToString();
+                                    member.Party = drMember["Party"].ToString();
+                                    member.Value = drMember["Value"].ToString();
+                                    member.Code = drMember["Code"].ToString();
                                     // IsPayment is read only here; the save methods never pass it,
                                     // so it comes from the database side.
-                                    Items_.IsPayment = dr_["IsPayment"].ToString();
-                                    Items.KittyMain.Add(Items_);
+                                    member.IsPayment = drMember["IsPayment"].ToString();
+                                    kitty.KittyMain.Add(member);
                                 }
                             }
-                            itemList.Add(Items);
+                            itemList.Add(kitty);
                         }
                     }
                 }
@@ -256,7 +256,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return itemList;
         }
@@ -269,17 +269,17 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
                     paramList.Add(new SqlParameter("@Code", obj.Code));
-                    dtLocData = _dr.getRecords_DT("sp_CheckCode", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_CheckCode", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -295,7 +295,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
 
@@ -305,18 +305,18 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
                     paramList.Add(new SqlParameter("@Kid", obj.kittyName));
                     paramList.Add(new SqlParameter("@Cid", obj.PartyID));
-                    dtLocData = _dr.getRecords_DT("sp_FatchCustomerCode", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FatchCustomerCode", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -332,7 +332,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
 

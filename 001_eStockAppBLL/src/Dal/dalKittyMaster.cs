@@ -20,18 +20,18 @@ namespace eStockApp_BLL.Dal
         public DataTable fetchKittyMaster(clsKittyMaster obj)
         {
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
 
-                    dtLocData = _dr.getRecords_DT("sp_fatchKittyMaster", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_fatchKittyMaster", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -47,7 +47,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
 
@@ -56,7 +56,7 @@ namespace eStockApp_BLL.Dal
         public DataTable SelectKittyMaster(clsKittyMaster obj)
         {
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
@@ -64,7 +64,7 @@ namespace eStockApp_BLL.Dal
                 // object.
                 if (obj.IsActive == null)
                 { obj.IsActive = "N"; }
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -74,7 +74,7 @@ namespace eStockApp_BLL.Dal
                  new SqlParameter("@isActive", obj.IsActive)
             };
 
-                    dtLocData = _dr.getRecords_DT("sp_SelectKittyMaster", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_SelectKittyMaster", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -90,7 +90,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
 
@@ -102,11 +102,11 @@ namespace eStockApp_BLL.Dal
         public string SaveKittyMaster(clsKittyMaster obj)
         {
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             string Message = "";
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -121,7 +121,7 @@ namespace eStockApp_BLL.Dal
                   new SqlParameter("@TValue", obj.TValue),
                   new SqlParameter("@Remarks", obj.Remarks)
             };
-                    _dr.RunNonQuery("sp_SavetblKittyMaster", paramList.ToArray(), con);
+                    objUtil.RunNonQuery("sp_SavetblKittyMaster", paramList.ToArray(), con);
                     Message = "";
 
                 }
@@ -140,7 +140,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return Message;
         }
@@ -151,11 +151,11 @@ namespace eStockApp_BLL.Dal
         public string DeleteKittyMaster(clsKittyMaster obj)
         {
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             string Message = "";
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -163,7 +163,7 @@ namespace eStockApp_BLL.Dal
 
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
 
-                    _dr.RunNonQuery("sp_DeleteKittyMaster", paramList.ToArray(), con);
+                    objUtil.RunNonQuery("sp_DeleteKittyMaster", paramList.ToArray(), con);
 
                     Message = "";
 
@@ -183,7 +183,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return Message;
         }

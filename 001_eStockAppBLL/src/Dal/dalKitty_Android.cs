@@ -19,18 +19,18 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
 
                     paramList.Add(new SqlParameter("@MobileNo", obj.Mobile));
-                    dtLocData = _dr.getRecords_DT("sp_FetchCustomerRecPayment", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FetchCustomerRecPayment", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -46,7 +46,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
@@ -57,18 +57,18 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
 
                     paramList.Add(new SqlParameter("@MobileNo", obj.Mobile));
-                    dtLocData = _dr.getRecords_DT("sp_FetchGroupWisePayment", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FetchGroupWisePayment", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -84,7 +84,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
@@ -96,18 +96,18 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
 
                     paramList.Add(new SqlParameter("@MobileNo", obj.Mobile));
-                    dtLocData = _dr.getRecords_DT("sp_FetchCustomerWiseDue", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FetchCustomerWiseDue", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -123,7 +123,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
@@ -136,18 +136,18 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
 
                     paramList.Add(new SqlParameter("@MobileNo", obj.Mobile));
-                    dtLocData = _dr.getRecords_DT("sp_FetchGroupWiseDue", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FetchGroupWiseDue", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -163,7 +163,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
@@ -178,18 +178,18 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
                     paramList = new List<SqlParameter>();
 
                     paramList.Add(new SqlParameter("@MobileNo", obj.Mobile));
-                    dtLocData = _dr.getRecords_DT("sp_FetchCustomerWiseKitty", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FetchCustomerWiseKitty", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -205,7 +205,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
@@ -218,11 +218,11 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -231,7 +231,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@Code", obj.Code));
                     paramList.Add(new SqlParameter("@KittyId", obj.Kittyid));
 
-                    dtLocData = _dr.getRecords_DT("sp_fetchCustomerKittyInstallment_And_Payment", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_fetchCustomerKittyInstallment_And_Payment", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -247,7 +247,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
@@ -262,13 +262,13 @@ namespace eStockApp_BLL.Dal
             string Message = "";
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
 
             try
             {
 
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -286,7 +286,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@TxnID", obj.TxnID));
                     paramList.Add(new SqlParameter("@UserID", obj.UserID));
 
-                    dtLocData = _dr.getRecords_DT("sp_Save_KittyHD_Payment", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_Save_KittyHD_Payment", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -302,7 +302,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return Message;
         }
@@ -317,13 +317,13 @@ namespace eStockApp_BLL.Dal
             string Message = "";
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
 
             try
             {
 
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -338,7 +338,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@ResponseJson", obj.ResponseJson));
                     paramList.Add(new SqlParameter("@Status", obj.Status));
 
-                    dtLocData = _dr.getRecords_DT("sp_SavePaymentLog", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_SavePaymentLog", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -354,7 +354,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return Message;
         }
@@ -366,15 +366,15 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
-                    dtLocData = _dr.getRecords_DT("sp_fetchSystemRate_Android", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_fetchSystemRate_Android", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -390,7 +390,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }

@@ -23,11 +23,11 @@ namespace eStockApp_BLL.Dal
         public DataTable fetchPassbook(clsPassbook obj)
         {
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -35,7 +35,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@PartyID", obj.PartyID));
                     paramList.Add(new SqlParameter("@Code", obj.Code));
 
-                    dtLocData = _dr.getRecords_DT("sp_FatchPassBook", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FatchPassBook", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -51,18 +51,18 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
         public DataTable fetchDailyBalance(clsDailyBalance obj)
         {
             SqlConnection con = new SqlConnection();
-            clsUtilities _dr = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dtLocData = new DataTable();
             try
             {
-                con = _dr.getSqlConnect();
+                con = objUtil.getSqlConnect();
 
                 if (con.State == ConnectionState.Open)
                 {
@@ -71,7 +71,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@EDate", obj.Date));
                     paramList.Add(new SqlParameter("@KId", obj.KId));
 
-                    dtLocData = _dr.getRecords_DT("sp_FetchDayWiseBalance", paramList.ToArray(), con);
+                    dtLocData = objUtil.getRecords_DT("sp_FetchDayWiseBalance", paramList.ToArray(), con);
                 }
                 else
                 {
@@ -87,7 +87,7 @@ namespace eStockApp_BLL.Dal
                 con.Close();
                 con.Dispose();
                 con = null;
-                _dr.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }
             return dtLocData;
         }
