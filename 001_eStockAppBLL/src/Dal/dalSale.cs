@@ -19,9 +19,9 @@ namespace eStockApp_BLL.Dal
             DataTable dt = new DataTable();
             SqlConnection conSql = new SqlConnection();
             SqlTransaction sqlTran;
-            clsUtilities obj = new clsUtilities();
+            clsUtilities objSql = new clsUtilities();
             string insertedOrderNo = "";
-            conSql = obj.getSqlConnect();
+            conSql = objSql.getSqlConnect();
             try
             {
                 sqlTran = conSql.BeginTransaction();
@@ -54,7 +54,7 @@ namespace eStockApp_BLL.Dal
                     outId.Value = "";
                     outId.Size = 50;
                     ObjParam.Add(outId);
-                    obj.RunNonQuery("sp_savetblOrderHD", ObjParam.ToArray(), conSql, sqlTran);
+                    objSql.RunNonQuery("sp_savetblOrderHD", ObjParam.ToArray(), conSql, sqlTran);
                     // Read the output value only after the procedure has run. Every item line
                     // below is keyed on this number, so it must be taken before the loop starts.
                     insertedOrderNo = outId.Value.ToString();
@@ -72,7 +72,7 @@ namespace eStockApp_BLL.Dal
                             ObjParam.Add(new SqlParameter("@Rate", obj1.Rate));
                             ObjParam.Add(new SqlParameter("@TaxableValue", obj1.TaxableValue));
                             ObjParam.Add(new SqlParameter("@TotalAmount", obj1.TotalAmount));
-                            obj.RunNonQuery("sp_SavetblOrderDT", ObjParam.ToArray(), conSql, sqlTran);
+                            objSql.RunNonQuery("sp_SavetblOrderDT", ObjParam.ToArray(), conSql, sqlTran);
                         }
                     }
                     else
@@ -88,7 +88,7 @@ namespace eStockApp_BLL.Dal
                     sqlTran.Commit();
                     ObjParam = new List<SqlParameter>();
                     ObjParam.Add(new SqlParameter("@InvoiceNo", insertedOrderNo));
-                    dt = obj.getRecords_DT("sp_FetchOrder_Invoice", ObjParam.ToArray(), conSql, sqlTran);
+                    dt = objSql.getRecords_DT("sp_FetchOrder_Invoice", ObjParam.ToArray(), conSql, sqlTran);
 
                 }
                 else
@@ -108,7 +108,7 @@ namespace eStockApp_BLL.Dal
                 conSql.Close();
                 conSql.Dispose();
                 conSql = null;
-                obj.CloseSqlConnection();
+                objSql.CloseSqlConnection();
             }
             return dt;
         }
@@ -125,9 +125,9 @@ namespace eStockApp_BLL.Dal
             DataTable dt = new DataTable();
             SqlConnection conSql = new SqlConnection();
             SqlTransaction sqlTran;
-            clsUtilities obj = new clsUtilities();
+            clsUtilities objSql = new clsUtilities();
             string insertedOrderNo = "";
-            conSql = obj.getSqlConnect();
+            conSql = objSql.getSqlConnect();
             try
             {
                 sqlTran = conSql.BeginTransaction();
@@ -160,7 +160,7 @@ namespace eStockApp_BLL.Dal
                     outId.Value = "";
                     outId.Size = 50;
                     ObjParam.Add(outId);
-                    obj.RunNonQuery("sp_savetblOrderHD", ObjParam.ToArray(), conSql, sqlTran);
+                    objSql.RunNonQuery("sp_savetblOrderHD", ObjParam.ToArray(), conSql, sqlTran);
                     // The order number assigned by sp_savetblOrderHD keys every line inserted in
                     // the loop below.
                     insertedOrderNo = outId.Value.ToString();
@@ -176,7 +176,7 @@ namespace eStockApp_BLL.Dal
                             ObjParam.Add(new SqlParameter("@Rate", obj1.Rate));
                             ObjParam.Add(new SqlParameter("@TaxableValue", obj1.TaxableValue));
                             ObjParam.Add(new SqlParameter("@TotalAmount", obj1.TotalAmount));
-                            obj.RunNonQuery("sp_SavetblOrderDT", ObjParam.ToArray(), conSql, sqlTran);
+                            objSql.RunNonQuery("sp_SavetblOrderDT", ObjParam.ToArray(), conSql, sqlTran);
                         }
                     }
                     else
@@ -190,7 +190,7 @@ namespace eStockApp_BLL.Dal
                     sqlTran.Commit();
                     ObjParam = new List<SqlParameter>();
                     ObjParam.Add(new SqlParameter("@InvoiceNo", insertedOrderNo));
-                    dt = obj.getRecords_DT("sp_FetchOrder_Invoice", ObjParam.ToArray(), conSql, sqlTran);
+                    dt = objSql.getRecords_DT("sp_FetchOrder_Invoice", ObjParam.ToArray(), conSql, sqlTran);
 
                 }
             }
@@ -203,7 +203,7 @@ namespace eStockApp_BLL.Dal
                 conSql.Close();
                 conSql.Dispose();
                 conSql = null;
-                obj.CloseSqlConnection();
+                objSql.CloseSqlConnection();
             }
             return dt;
         }
@@ -430,53 +430,53 @@ namespace eStockApp_BLL.Dal
                             {
                                 foreach (DataRow dr1 in dt_DT.Rows)
                                 {
-                                    eStockApp_BLL.Model.clsSaleDT dt_details = new eStockApp_BLL.Model.clsSaleDT();
-                                    dt_details.Id = dr1["Id"].ToString();
-                                    dt_details.OrderID = dr1["OrderID"].ToString();
+                                    eStockApp_BLL.Model.clsSaleDT objDT = new eStockApp_BLL.Model.clsSaleDT();
+                                    objDT.Id = dr1["Id"].ToString();
+                                    objDT.OrderID = dr1["OrderID"].ToString();
                                     // The item's Barcode is filled from the TagNo column returned
                                     // by sp_fetchSalesDT.
-                                    dt_details.Barcode = dr1["TagNo"].ToString();
-                                    dt_details.ItemId = dr1["ItemId"].ToString();
-                                    dt_details.HSN = dr1["HSN"].ToString();
-                                    dt_details.ItemName = dr1["ItemName"].ToString();
-                                    dt_details.Free = dr1["Free"].ToString();
-                                    dt_details.ItemRemarks = dr1["ItemRemarks"].ToString();
-                                    dt_details.Size = dr1["Size"].ToString();
-                                    dt_details.Bag = dr1["Bag"].ToString();
-                                    dt_details.Qty = dr1["Qty"].ToString();
-                                    dt_details.Rate = dr1["Rate"].ToString();
-                                    dt_details.MRP = dr1["MRP"].ToString();
-                                    dt_details.DisPerc = dr1["DisPerc"].ToString();
-                                    dt_details.DisAmt = dr1["DisAmt"].ToString();
-                                    dt_details.GSTType = dr1["GSTType"].ToString();
-                                    dt_details.TaxRate = dr1["TaxRate"].ToString();
-                                    dt_details.CGST = dr1["CGST"].ToString();
-                                    dt_details.SGST = dr1["SGST"].ToString();
-                                    dt_details.IGST = dr1["IGST"].ToString();
-                                    dt_details.TotalGST = dr1["TotalGST"].ToString();
-                                    dt_details.TaxableValue = dr1["TaxableValue"].ToString();
-                                    dt_details.TotalAmount = dr1["TotalAmount"].ToString();
-                                    dt_details.CreditAcc = dr1["CreditAcc"].ToString();
-                                    dt_details.RecAmt = dr1["RecAmt"].ToString();
-                                    dt_details.PurPrice = dr1["PurPrice"].ToString();
-                                    dt_details.Date = dr1["Date"].ToString();
-                                    dt_details.ONo = dr1["ONo"].ToString();
-                                    dt_details.CessAmt = dr1["CessAmt"].ToString();
-                                    dt_details.CessPer = dr1["CessPer"].ToString();
-                                    dt_details.CommAmt = dr1["CommAmt"].ToString();
-                                    dt_details.CommPer = dr1["CommPer"].ToString();
-                                    dt_details.IsGarment = dr1["IsGarment"].ToString();
-                                    dt_details.IsExport = dr1["IsExport"].ToString();
-                                    dt_details.MfgDate = dr1["MfgDate"].ToString();
-                                    dt_details.ExpDate = dr1["ExpDate"].ToString();
-                                    dt_details.LotNo = dr1["LotNo"].ToString();
-                                    dt_details.RackNo = dr1["RackNo"].ToString();
-                                    dt_details.BoxNo = dr1["BoxNo"].ToString();
-                                    dt_details.BoxSuq = dr1["BoxSuq"].ToString();
-                                    dt_details.Disc2Per = dr1["Disc2Per"].ToString();
-                                    dt_details.Disc2Amt = dr1["Disc2Amt"].ToString();
-                                    dt_details.MfgDate = dr1["MfgDate"].ToString();
-                                    obj1.OrderDetail.Add(dt_details);
+                                    objDT.Barcode = dr1["TagNo"].ToString();
+                                    objDT.ItemId = dr1["ItemId"].ToString();
+                                    objDT.HSN = dr1["HSN"].ToString();
+                                    objDT.ItemName = dr1["ItemName"].ToString();
+                                    objDT.Free = dr1["Free"].ToString();
+                                    objDT.ItemRemarks = dr1["ItemRemarks"].ToString();
+                                    objDT.Size = dr1["Size"].ToString();
+                                    objDT.Bag = dr1["Bag"].ToString();
+                                    objDT.Qty = dr1["Qty"].ToString();
+                                    objDT.Rate = dr1["Rate"].ToString();
+                                    objDT.MRP = dr1["MRP"].ToString();
+                                    objDT.DisPerc = dr1["DisPerc"].ToString();
+                                    objDT.DisAmt = dr1["DisAmt"].ToString();
+                                    objDT.GSTType = dr1["GSTType"].ToString();
+                                    objDT.TaxRate = dr1["TaxRate"].ToString();
+                                    objDT.CGST = dr1["CGST"].ToString();
+                                    objDT.SGST = dr1["SGST"].ToString();
+                                    objDT.IGST = dr1["IGST"].ToString();
+                                    objDT.TotalGST = dr1["TotalGST"].ToString();
+                                    objDT.TaxableValue = dr1["TaxableValue"].ToString();
+                                    objDT.TotalAmount = dr1["TotalAmount"].ToString();
+                                    objDT.CreditAcc = dr1["CreditAcc"].ToString();
+                                    objDT.RecAmt = dr1["RecAmt"].ToString();
+                                    objDT.PurPrice = dr1["PurPrice"].ToString();
+                                    objDT.Date = dr1["Date"].ToString();
+                                    objDT.ONo = dr1["ONo"].ToString();
+                                    objDT.CessAmt = dr1["CessAmt"].ToString();
+                                    objDT.CessPer = dr1["CessPer"].ToString();
+                                    objDT.CommAmt = dr1["CommAmt"].ToString();
+                                    objDT.CommPer = dr1["CommPer"].ToString();
+                                    objDT.IsGarment = dr1["IsGarment"].ToString();
+                                    objDT.IsExport = dr1["IsExport"].ToString();
+                                    objDT.MfgDate = dr1["MfgDate"].ToString();
+                                    objDT.ExpDate = dr1["ExpDate"].ToString();
+                                    objDT.LotNo = dr1["LotNo"].ToString();
+                                    objDT.RackNo = dr1["RackNo"].ToString();
+                                    objDT.BoxNo = dr1["BoxNo"].ToString();
+                                    objDT.BoxSuq = dr1["BoxSuq"].ToString();
+                                    objDT.Disc2Per = dr1["Disc2Per"].ToString();
+                                    objDT.Disc2Amt = dr1["Disc2Amt"].ToString();
+                                    objDT.MfgDate = dr1["MfgDate"].ToString();
+                                    obj1.OrderDetail.Add(objDT);
                                 }
                             }
 
@@ -561,13 +561,13 @@ namespace eStockApp_BLL.Dal
                                     // Only PartyName, PartyAdd, PartyPhone and Amt are set on each
                                     // line. Amt comes from the NetAmt column, and every other item
                                     // field stays at its default.
-                                    eStockApp_BLL.Model.clsSaleDT dt_details = new eStockApp_BLL.Model.clsSaleDT();
+                                    eStockApp_BLL.Model.clsSaleDT objDT = new eStockApp_BLL.Model.clsSaleDT();
 
-                                    dt_details.PartyName = dr1["Name"].ToString();
-                                    dt_details.PartyAdd = dr1["Address"].ToString();
-                                    dt_details.PartyPhone = dr1["Phone"].ToString();
-                                    dt_details.Amt = dr1["NetAmt"].ToString();
-                                    obj1.OrderDetail.Add(dt_details);
+                                    objDT.PartyName = dr1["Name"].ToString();
+                                    objDT.PartyAdd = dr1["Address"].ToString();
+                                    objDT.PartyPhone = dr1["Phone"].ToString();
+                                    objDT.Amt = dr1["NetAmt"].ToString();
+                                    obj1.OrderDetail.Add(objDT);
                                 }
                             }
 

@@ -15,13 +15,13 @@ namespace eStockApp_BLL.Dal
             string msg = "";
             DataTable dtResult = new DataTable();
             SqlConnection con = new SqlConnection();
-            clsUtilities obj = new clsUtilities();
+            clsUtilities objClsUtilities = new clsUtilities();
             string ONoout = "";
-            con = obj.getSqlConnect();
+            con = objClsUtilities.getSqlConnect();
             SqlTransaction objtran = con.BeginTransaction();
             try
             {
-                List<clsSaleReturnDT> clsSaleReturnDT = objSR.OrderDetail;
+                List<clsSaleReturnDT> lstSaleReturnDT = objSR.OrderDetail;
                 if (con.State == ConnectionState.Open)
                 {
                     paramList.Add(new SqlParameter("@PartyID", objSR.DebitAcc));
@@ -46,11 +46,11 @@ namespace eStockApp_BLL.Dal
                     ONo.Value = "";
                     ONo.Size = 50;
                     paramList.Add(ONo);
-                    obj.RunNonQuery("sp_SaveSaleReturnHD", paramList.ToArray(), con, objtran);
+                    objClsUtilities.RunNonQuery("sp_SaveSaleReturnHD", paramList.ToArray(), con, objtran);
                     ONoout = ONo.Value.ToString();
-                    if (clsSaleReturnDT.Count > 0)
+                    if (lstSaleReturnDT.Count > 0)
                     {
-                        foreach (clsSaleReturnDT clsSR in clsSaleReturnDT)
+                        foreach (clsSaleReturnDT clsSR in lstSaleReturnDT)
                         {
                             paramList = new List<SqlParameter>();
                             paramList.Add(new SqlParameter("@OrderID", ONoout));
@@ -60,7 +60,7 @@ namespace eStockApp_BLL.Dal
                             paramList.Add(new SqlParameter("@Rate", clsSR.Rate));
                             paramList.Add(new SqlParameter("@TaxableValue", clsSR.TaxableValue));
                             paramList.Add(new SqlParameter("@TotalAmount", clsSR.TotalAmount));
-                            obj.RunNonQuery("sp_SaveSaleReturnDT", paramList.ToArray(), con, objtran);
+                            objClsUtilities.RunNonQuery("sp_SaveSaleReturnDT", paramList.ToArray(), con, objtran);
                         }
                     }
                     else
@@ -73,7 +73,7 @@ namespace eStockApp_BLL.Dal
 
                     paramList = new List<SqlParameter>();
                     paramList.Add(new SqlParameter("@InvoiceNo", ONoout));
-                    obj.getRecords_DT("sp_FetchSR_Invoice", paramList.ToArray(), con, objtran);
+                    objClsUtilities.getRecords_DT("sp_FetchSR_Invoice", paramList.ToArray(), con, objtran);
                 }
 
             }
@@ -88,7 +88,7 @@ namespace eStockApp_BLL.Dal
                 con.Dispose();
                 con = null;
 
-                obj.CloseSqlConnection();
+                objClsUtilities.CloseSqlConnection();
             }
             return msg;
         }
