@@ -41,38 +41,38 @@ namespace eStockApp_BLL.Dal
 
                 if (conn.State == ConnectionState.Open)
                 {
-                    paramList.Add(new SqlParameter("@PartyID", (objPur.DebitAcc)));
-                    paramList.Add(new SqlParameter("@OrderDate", (objPur.OrderDate)));
-                    paramList.Add(new SqlParameter("@DelivryDate", (objPur.DeliveryDate)));
-                    paramList.Add(new SqlParameter("@CustomerName", (objPur.Name)));
-                    paramList.Add(new SqlParameter("@BillingAdd", (objPur.Address)));
-                    paramList.Add(new SqlParameter("@TotalQty", (objPur.TotalQty)));
-                    paramList.Add(new SqlParameter("@Discount", (objPur.Discount)));
-                    paramList.Add(new SqlParameter("@GrossAmt", (objPur.GrossAmt)));
-                    paramList.Add(new SqlParameter("@TaxAmt", (objPur.TaxAmt)));
-                    paramList.Add(new SqlParameter("@NetAmt", (objPur.NetAmt)));
-                    paramList.Add(new SqlParameter("@Cash", (objPur.Cash)));
-                    paramList.Add(new SqlParameter("@CCAmt", (objPur.CCAmt)));
-                    paramList.Add(new SqlParameter("@ChqAmt", (objPur.ChqAmt)));
-                    paramList.Add(new SqlParameter("@Balance", (objPur.Balance)));
-                    paramList.Add(new SqlParameter("@StaffID", (objPur.Staff)));
-                    paramList.Add(new SqlParameter("@CreateUid", (objPur.CreateUid)));
+                    paramList.Add(new SqlParameter("@PartyID", objPur.DebitAcc));
+                    paramList.Add(new SqlParameter("@OrderDate", objPur.OrderDate));
+                    paramList.Add(new SqlParameter("@DelivryDate", objPur.DeliveryDate));
+                    paramList.Add(new SqlParameter("@CustomerName", objPur.Name));
+                    paramList.Add(new SqlParameter("@BillingAdd", objPur.Address));
+                    paramList.Add(new SqlParameter("@TotalQty", objPur.TotalQty));
+                    paramList.Add(new SqlParameter("@Discount", objPur.Discount));
+                    paramList.Add(new SqlParameter("@GrossAmt", objPur.GrossAmt));
+                    paramList.Add(new SqlParameter("@TaxAmt", objPur.TaxAmt));
+                    paramList.Add(new SqlParameter("@NetAmt", objPur.NetAmt));
+                    paramList.Add(new SqlParameter("@Cash", objPur.Cash));
+                    paramList.Add(new SqlParameter("@CCAmt", objPur.CCAmt));
+                    paramList.Add(new SqlParameter("@ChqAmt", objPur.ChqAmt));
+                    paramList.Add(new SqlParameter("@Balance", objPur.Balance));
+                    paramList.Add(new SqlParameter("@StaffID", objPur.Staff));
+                    paramList.Add(new SqlParameter("@CreateUid", objPur.CreateUid));
 
                     // The procedure writes the new order's ID back into @OrderID, so the parameter
                     // is input-output; the output is capped at 50 characters by Size.
-                    SqlParameter TagNo = new SqlParameter();
-                    TagNo.Direction = ParameterDirection.InputOutput;
-                    TagNo.ParameterName = "@OrderID";
-                    TagNo.Value = "";
-                    TagNo.Size = 50;
-                    paramList.Add(TagNo);
+                    SqlParameter ONo = new SqlParameter();
+                    ONo.Direction = ParameterDirection.InputOutput;
+                    ONo.ParameterName = "@OrderID";
+                    ONo.Value = "";
+                    ONo.Size = 50;
+                    paramList.Add(ONo);
 
                     // The header goes first because every item line needs the ID it produces.
                     objClsUtil.RunNonQuery("sp_SaveBRIssueHD", paramList.ToArray(), conn, tr);
 
                     // Read only after the call has run; before that the parameter still holds the
                     // empty input value.
-                    InvoiceNo = TagNo.Value.ToString();
+                    InvoiceNo = ONo.Value.ToString();
 
                     if (orderDetail.Count > 0)
                     {
@@ -83,13 +83,13 @@ namespace eStockApp_BLL.Dal
                             paramList = new List<SqlParameter>();
                             // Each line is keyed to the header by the ID just returned, so all
                             // lines and the header commit or roll back together.
-                            paramList.Add(new SqlParameter("@OrderID", (InvoiceNo)));
-                            paramList.Add(new SqlParameter("@Barcode", (obj.Barcode)));
-                            paramList.Add(new SqlParameter("@ItemId", (obj.ItemId)));
-                            paramList.Add(new SqlParameter("@Qty", (obj.Qty)));
-                            paramList.Add(new SqlParameter("@Rate", (obj.Rate)));
-                            paramList.Add(new SqlParameter("@TaxableValue", (obj.TaxableValue)));
-                            paramList.Add(new SqlParameter("@TotalAmount", (obj.TotalAmount)));
+                            paramList.Add(new SqlParameter("@OrderID", InvoiceNo));
+                            paramList.Add(new SqlParameter("@Barcode", obj.Barcode));
+                            paramList.Add(new SqlParameter("@ItemId", obj.ItemId));
+                            paramList.Add(new SqlParameter("@Qty", obj.Qty));
+                            paramList.Add(new SqlParameter("@Rate", obj.Rate));
+                            paramList.Add(new SqlParameter("@TaxableValue", obj.TaxableValue));
+                            paramList.Add(new SqlParameter("@TotalAmount", obj.TotalAmount));
 
                             objClsUtil.RunNonQuery("sp_SaveBRIssueDT", paramList.ToArray(), conn, tr);
                         }
@@ -109,7 +109,7 @@ namespace eStockApp_BLL.Dal
                     tr.Commit();
 
                     paramList = new List<SqlParameter>();
-                    paramList.Add(new SqlParameter("@InvoiceNo", (InvoiceNo)));
+                    paramList.Add(new SqlParameter("@InvoiceNo", InvoiceNo));
 
                     // This runs after Commit but still passes the finished transaction, and its
                     // result is not kept.
@@ -154,9 +154,9 @@ namespace eStockApp_BLL.Dal
                 if (conn.State == ConnectionState.Open)
                 {                    
                     paramList = new List<SqlParameter>();
-                    paramList.Add(new SqlParameter("@Id", (obj.ID)));
-                    paramList.Add(new SqlParameter("@FromDate", (obj.FromDate)));
-                    paramList.Add(new SqlParameter("@ToDate", (obj.ToDate)));
+                    paramList.Add(new SqlParameter("@Id", obj.ID));
+                    paramList.Add(new SqlParameter("@FromDate", obj.FromDate));
+                    paramList.Add(new SqlParameter("@ToDate", obj.ToDate));
 
                     // Header rows are read first; each row then costs one more round trip for its
                     // lines, so N headers mean N+1 procedure calls.
@@ -245,56 +245,56 @@ namespace eStockApp_BLL.Dal
                             {
                                 foreach (DataRow dr in dtDT.Rows)
                                 {
-                                    clsBRIssueDT objdrMax = new clsBRIssueDT();
-                                    objdrMax.Id = dr["Id"].ToString();
-                                    objdrMax.OrderID = dr["OrderID"].ToString();
+                                    clsBRIssueDT objDT = new clsBRIssueDT();
+                                    objDT.Id = dr["Id"].ToString();
+                                    objDT.OrderID = dr["OrderID"].ToString();
                                     // The line's TagNo column fills Barcode, matching the @Barcode
                                     // value written on save.
-                                    objdrMax.Barcode = dr["TagNo"].ToString();
-                                    objdrMax.ItemId = dr["ItemId"].ToString();
-                                    objdrMax.HSN = dr["HSN"].ToString();
-                                    objdrMax.ItemName = dr["ItemName"].ToString();
-                                    objdrMax.Free = dr["Free"].ToString();
-                                    objdrMax.ItemRemarks = dr["ItemRemarks"].ToString();
-                                    objdrMax.Size = dr["Size"].ToString();
-                                    objdrMax.Bag = dr["Bag"].ToString();
-                                    objdrMax.Qty = dr["Qty"].ToString();
-                                    objdrMax.Rate = dr["Rate"].ToString();
-                                    objdrMax.MRP = dr["MRP"].ToString();
-                                    objdrMax.DisPerc = dr["DisPerc"].ToString();
-                                    objdrMax.DisAmt = dr["DisAmt"].ToString();
-                                    objdrMax.GSTType = dr["GSTType"].ToString();
-                                    objdrMax.TaxRate = dr["TaxRate"].ToString();
-                                    objdrMax.CGST = dr["CGST"].ToString();
-                                    objdrMax.SGST = dr["SGST"].ToString();
-                                    objdrMax.IGST = dr["IGST"].ToString();
-                                    objdrMax.TotalGST = dr["TotalGST"].ToString();
-                                    objdrMax.TaxableValue = dr["TaxableValue"].ToString();
-                                    objdrMax.TotalAmount = dr["TotalAmount"].ToString();
-                                    objdrMax.CreditAcc = dr["CreditAcc"].ToString();
-                                    objdrMax.RecAmt = dr["RecAmt"].ToString();
-                                    objdrMax.PurPrice = dr["PurPrice"].ToString();
-                                    objdrMax.Date = dr["Date"].ToString();
-                                    objdrMax.ONo = dr["ONo"].ToString();
-                                    objdrMax.CessAmt = dr["CessAmt"].ToString();
-                                    objdrMax.CessPer = dr["CessPer"].ToString();
-                                    objdrMax.CommAmt = dr["CommAmt"].ToString();
-                                    objdrMax.CommPer = dr["CommPer"].ToString();
-                                    objdrMax.IsGarment = dr["IsGarment"].ToString();
-                                    objdrMax.IsExport = dr["IsExport"].ToString();
-                                    objdrMax.MfgDate = dr["MfgDate"].ToString();
-                                    objdrMax.ExpDate = dr["ExpDate"].ToString();
-                                    objdrMax.LotNo = dr["LotNo"].ToString();
-                                    objdrMax.RackNo = dr["RackNo"].ToString();
-                                    objdrMax.BoxNo = dr["BoxNo"].ToString();                                    
-                                    objdrMax.BoxSuq = dr["BoxSuq"].ToString();
-                                    objdrMax.Disc2Per = dr["Disc2Per"].ToString();
-                                    objdrMax.Disc2Amt = dr["Disc2Amt"].ToString();
-                                    objdrMax.MfgDate = dr["MfgDate"].ToString(); 
+                                    objDT.Barcode = dr["TagNo"].ToString();
+                                    objDT.ItemId = dr["ItemId"].ToString();
+                                    objDT.HSN = dr["HSN"].ToString();
+                                    objDT.ItemName = dr["ItemName"].ToString();
+                                    objDT.Free = dr["Free"].ToString();
+                                    objDT.ItemRemarks = dr["ItemRemarks"].ToString();
+                                    objDT.Size = dr["Size"].ToString();
+                                    objDT.Bag = dr["Bag"].ToString();
+                                    objDT.Qty = dr["Qty"].ToString();
+                                    objDT.Rate = dr["Rate"].ToString();
+                                    objDT.MRP = dr["MRP"].ToString();
+                                    objDT.DisPerc = dr["DisPerc"].ToString();
+                                    objDT.DisAmt = dr["DisAmt"].ToString();
+                                    objDT.GSTType = dr["GSTType"].ToString();
+                                    objDT.TaxRate = dr["TaxRate"].ToString();
+                                    objDT.CGST = dr["CGST"].ToString();
+                                    objDT.SGST = dr["SGST"].ToString();
+                                    objDT.IGST = dr["IGST"].ToString();
+                                    objDT.TotalGST = dr["TotalGST"].ToString();
+                                    objDT.TaxableValue = dr["TaxableValue"].ToString();
+                                    objDT.TotalAmount = dr["TotalAmount"].ToString();
+                                    objDT.CreditAcc = dr["CreditAcc"].ToString();
+                                    objDT.RecAmt = dr["RecAmt"].ToString();
+                                    objDT.PurPrice = dr["PurPrice"].ToString();
+                                    objDT.Date = dr["Date"].ToString();
+                                    objDT.ONo = dr["ONo"].ToString();
+                                    objDT.CessAmt = dr["CessAmt"].ToString();
+                                    objDT.CessPer = dr["CessPer"].ToString();
+                                    objDT.CommAmt = dr["CommAmt"].ToString();
+                                    objDT.CommPer = dr["CommPer"].ToString();
+                                    objDT.IsGarment = dr["IsGarment"].ToString();
+                                    objDT.IsExport = dr["IsExport"].ToString();
+                                    objDT.MfgDate = dr["MfgDate"].ToString();
+                                    objDT.ExpDate = dr["ExpDate"].ToString();
+                                    objDT.LotNo = dr["LotNo"].ToString();
+                                    objDT.RackNo = dr["RackNo"].ToString();
+                                    objDT.BoxNo = dr["BoxNo"].ToString();                                    
+                                    objDT.BoxSuq = dr["BoxSuq"].ToString();
+                                    objDT.Disc2Per = dr["Disc2Per"].ToString();
+                                    objDT.Disc2Amt = dr["Disc2Amt"].ToString();
+                                    objDT.MfgDate = dr["MfgDate"].ToString(); 
 
 
 
-                                    objMaster.OrderDetail.Add(objdrMax);
+                                    objMaster.OrderDetail.Add(objDT);
                                 }
                             }
 
