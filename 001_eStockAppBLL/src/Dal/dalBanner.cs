@@ -12,16 +12,16 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> _param = new List<SqlParameter>();           
             SqlConnection sqlConnection = new SqlConnection();
-            clsUtilities clsUtilities = new clsUtilities();
+            clsUtilities objUtil = new clsUtilities();
             DataTable dt = new DataTable();
             try
             {
-                sqlConnection = clsUtilities.getSqlConnect();
+                sqlConnection = objUtil.getSqlConnect();
                 if (sqlConnection.State == ConnectionState.Open)
                 {
                     _param = new List<SqlParameter>();
                  
-                    dt = clsUtilities.getRecords_DT("sp_fetchBanner", _param.ToArray(), sqlConnection);
+                    dt = objUtil.getRecords_DT("sp_fetchBanner", _param.ToArray(), sqlConnection);
                 }
                 else
                 {
@@ -39,7 +39,7 @@ namespace eStockApp_BLL.Dal
                 sqlConnection.Close();
                 sqlConnection.Dispose();
                 sqlConnection = null;               
-                clsUtilities.CloseSqlConnection();
+                objUtil.CloseSqlConnection();
             }           
         }
     }

@@ -32,7 +32,7 @@ namespace eStockApp_BLL.Dal
             {
                 // Both lists must be non-null: a null KittyPayment or KittyBank throws at Count
                 // below, after the transaction has begun.
-                List<clsKittyDT>  obj = objKitty.KittyPayment;
+                List<clsKittyDT>  objPayment = objKitty.KittyPayment;
                 List<clsKittyBank> objbank = objKitty.KittyBank;
                 if (sqlCnn.State == ConnectionState.Open)
                 {
@@ -72,9 +72,9 @@ namespace eStockApp_BLL.Dal
                         // the header through this value.
                         hdID = prm.Value.ToString();
                         // An empty payment list is allowed, and the header is still saved.
-                        if (obj.Count > 0)
+                        if (objPayment.Count > 0)
                         {
-                            foreach (var k in obj)
+                            foreach (var k in objPayment)
                             {
                                 paramList = new List<SqlParameter>();
                                 paramList.Add(new SqlParameter("@Customerid", objKitty.Customerid));
@@ -189,13 +189,13 @@ namespace eStockApp_BLL.Dal
                                 {
                                     foreach (DataRow dr1 in dtDT.Rows)
                                     {
-                                        clsKittyDT objHD1 = new clsKittyDT();
-                                        objHD1.Customerid = dr1["Customerid"].ToString();
-                                        objHD1.HDid = dr1["HDid"].ToString();
-                                        objHD1.Month = dr1["Month"].ToString();
-                                        objHD1.Amount = dr1["Amount"].ToString();
-                                        objHD1.Remarks = dr1["Remarks"].ToString();
-                                        objHD.KittyPayment.Add(objHD1);
+                                        clsKittyDT objDT = new clsKittyDT();
+                                        objDT.Customerid = dr1["Customerid"].ToString();
+                                        objDT.HDid = dr1["HDid"].ToString();
+                                        objDT.Month = dr1["Month"].ToString();
+                                        objDT.Amount = dr1["Amount"].ToString();
+                                        objDT.Remarks = dr1["Remarks"].ToString();
+                                        objHD.KittyPayment.Add(objDT);
                                     }
                                 }
                                 // KittyBank is also always set to a list, possibly empty.

@@ -28,7 +28,7 @@ namespace eStockApp_BLL.Dal
             clsUtilities cWrapper = new clsUtilities();
             // This empty table is returned only if the code path skips the assignment. On any
             // failure the method throws before reaching return.
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -45,7 +45,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
                     paramList.Add(new SqlParameter("@MonthId", obj.MonthId));
 
-                    ds = cWrapper.getRecords_DT("Sp_FetchKittyWisePayment", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("Sp_FetchKittyWisePayment", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -68,14 +68,14 @@ namespace eStockApp_BLL.Dal
                 // one disposed above.
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
         public DataTable fetchKittyWiseTotelCust(clsKittyWiseTotelCust obj)
         {
             SqlConnection conn = new SqlConnection();
             clsUtilities cWrapper = new clsUtilities();
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -84,7 +84,7 @@ namespace eStockApp_BLL.Dal
                     paramList = new List<SqlParameter>();
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
 
-                    ds = cWrapper.getRecords_DT("Sp_FetchKittyTotelCust", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("Sp_FetchKittyTotelCust", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -102,7 +102,7 @@ namespace eStockApp_BLL.Dal
                 conn = null;
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace eStockApp_BLL.Dal
         {
             SqlConnection conn = new SqlConnection();
             clsUtilities cWrapper = new clsUtilities();
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -123,7 +123,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
                     // The value goes out as @Month, not @MonthId as in the payment report.
                     paramList.Add(new SqlParameter("@Month", obj.Month));
-                    ds = cWrapper.getRecords_DT("Sp_FetchKittyMasterReport", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("Sp_FetchKittyMasterReport", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -141,14 +141,14 @@ namespace eStockApp_BLL.Dal
                 conn = null;
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
         public DataTable fetchMembersEnrolled(clsMembersEnrolled obj)
         {
             SqlConnection conn = new SqlConnection();
             clsUtilities cWrapper = new clsUtilities();
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -160,7 +160,7 @@ namespace eStockApp_BLL.Dal
                     // procedure.
                     paramList.Add(new SqlParameter("@SDate", obj.SDate));
                     paramList.Add(new SqlParameter("@EDate", obj.EDate));
-                    ds = cWrapper.getRecords_DT("Sp_FetchKittyWiseMember", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("Sp_FetchKittyWiseMember", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -178,7 +178,7 @@ namespace eStockApp_BLL.Dal
                 conn = null;
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
 
@@ -186,7 +186,7 @@ namespace eStockApp_BLL.Dal
         {
             SqlConnection conn = new SqlConnection();
             clsUtilities cWrapper = new clsUtilities();
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -196,7 +196,7 @@ namespace eStockApp_BLL.Dal
                     // Only SDate is sent, and it is named @Date. KId and EDate on the input object
                     // are ignored for this report.
                     paramList.Add(new SqlParameter("@Date", obj.SDate));
-                    ds = cWrapper.getRecords_DT("Sp_FetchTodayPaymentModeWise", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("Sp_FetchTodayPaymentModeWise", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -214,7 +214,7 @@ namespace eStockApp_BLL.Dal
                 conn = null;
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
 
@@ -224,7 +224,7 @@ namespace eStockApp_BLL.Dal
         {
             SqlConnection conn = new SqlConnection();
             clsUtilities cWrapper = new clsUtilities();
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -236,7 +236,7 @@ namespace eStockApp_BLL.Dal
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
                     paramList.Add(new SqlParameter("@SDate", obj.SDate));
                     paramList.Add(new SqlParameter("@EDate", obj.EDate));
-                    ds = cWrapper.getRecords_DT("Sp_FetchPaymentModeWise", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("Sp_FetchPaymentModeWise", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -254,7 +254,7 @@ namespace eStockApp_BLL.Dal
                 conn = null;
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
 
@@ -263,7 +263,7 @@ namespace eStockApp_BLL.Dal
         {
             SqlConnection conn = new SqlConnection();
             clsUtilities cWrapper = new clsUtilities();
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -273,7 +273,7 @@ namespace eStockApp_BLL.Dal
                     // Only KId is read from the payment-mode input object; its dates are not sent.
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
 
-                    ds = cWrapper.getRecords_DT("sp_FetchCancelReport", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("sp_FetchCancelReport", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -291,7 +291,7 @@ namespace eStockApp_BLL.Dal
                 conn = null;
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
 
@@ -300,7 +300,7 @@ namespace eStockApp_BLL.Dal
         {
             SqlConnection conn = new SqlConnection();
             clsUtilities cWrapper = new clsUtilities();
-            DataTable ds = new DataTable();
+            DataTable dt = new DataTable();
             try
             {
                 conn = cWrapper.getSqlConnect();
@@ -310,7 +310,7 @@ namespace eStockApp_BLL.Dal
                     // As with the cancel report, KId is the only value passed to the procedure.
                     paramList.Add(new SqlParameter("@Kid", obj.KId));
 
-                    ds = cWrapper.getRecords_DT("sp_FetchRedeemReport", paramList.ToArray(), conn);
+                    dt = cWrapper.getRecords_DT("sp_FetchRedeemReport", paramList.ToArray(), conn);
                 }
                 else
                 {
@@ -328,7 +328,7 @@ namespace eStockApp_BLL.Dal
                 conn = null;
                 cWrapper.CloseSqlConnection();
             }
-            return ds;
+            return dt;
         }
 
     }

@@ -71,14 +71,14 @@ namespace eStockApp_BLL.Dal
                     {
 
 
-                        foreach (clsZoneDT order in objZoneDT)
+                        foreach (clsZoneDT area in objZoneDT)
                         {
                             paramList = new List<SqlParameter>();
                             // Each area row is linked to the key the header procedure returned,
                             // not to objZoneHD.ZoneId. For a new zone that key is assigned only
                             // during the save.
                             paramList.Add(new SqlParameter("@ZoneId", HdId));
-                            paramList.Add(new SqlParameter("@Area", order.Area));
+                            paramList.Add(new SqlParameter("@Area", area.Area));
 
                             // Every detail insert runs on the same connection and transaction as
                             // the header, so one failing row undoes the whole save.
@@ -123,9 +123,9 @@ namespace eStockApp_BLL.Dal
 
             SqlConnection connection = new SqlConnection();
             clsUtilities utilities = new clsUtilities();
+            DataTable headerTable = new DataTable();
             DataTable detailsTable = new DataTable();
-            DataTable DetailsTable = new DataTable();
-            List<clsZoneHD> SaveDet = new List<clsZoneHD>();
+            List<clsZoneHD> zoneList = new List<clsZoneHD>();
             try
             {
                 connection = utilities.getSqlConnect();
@@ -134,43 +134,43 @@ namespace eStockApp_BLL.Dal
                 {
                     paramList = new List<SqlParameter>();
                     paramList.Add(new SqlParameter("@ZoneId", obj.ZoneId));
-                    detailsTable = utilities.getRecords_DT("Sp_FetchZoneHd", paramList.ToArray(), connection);
+                    headerTable = utilities.getRecords_DT("Sp_FetchZoneHd", paramList.ToArray(), connection);
 
                     // Each header costs one more round trip to the database to load its areas. A
                     // header with no areas gets an empty ZoneDT list, never null.
-                    if (detailsTable.Rows.Count > 0)
+                    if (headerTable.Rows.Count > 0)
                     {
-                        foreach (DataRow rows1 in detailsTable.Rows)
+                        foreach (DataRow rowHD in headerTable.Rows)
                         {
                             clsZoneHD objhd = new clsZoneHD();
 
                             // Values are copied as strings. A DBNull column becomes an empty
                             // string.
-                            objhd.ZoneId = rows1["ZoneId"].ToString();
-                            objhd.ZoneName = rows1["ZoneName"].ToString();
-                            objhd.CompId = rows1["CompId"].ToString();
-                            objhd.BranchId = rows1["BranchId"].ToString();
-                            objhd.CreateUid = rows1["CreateUid"].ToString();
-                            objhd.CreateDate = rows1["CreateDate"].ToString();
-                            objhd.EditUid = rows1["EditUid"].ToString();
-                            objhd.EditDate = rows1["EditDate"].ToString();
+                            objhd.ZoneId = rowHD["ZoneId"].ToString();
+                            objhd.ZoneName = rowHD["ZoneName"].ToString();
+                            objhd.CompId = rowHD["CompId"].ToString();
+                            objhd.BranchId = rowHD["BranchId"].ToString();
+                            objhd.CreateUid = rowHD["CreateUid"].ToString();
+                            objhd.CreateDate = rowHD["CreateDate"].ToString();
+                            objhd.EditUid = rowHD["EditUid"].ToString();
+                            objhd.EditDate = rowHD["EditDate"].ToString();
 
                             objhd.ZoneDT = new List<clsZoneDT>();
                             paramList = new List<SqlParameter>();
-                            paramList.Add(new SqlParameter("@ZoneId", rows1["ZoneId"].ToString()));
-                            DetailsTable = utilities.getRecords_DT("Sp_FetchZoneDT", paramList.ToArray(), connection);
-                            if (DetailsTable.Rows.Count > 0)
+                            paramList.Add(new SqlParameter("@ZoneId", rowHD["ZoneId"].ToString()));
+                            detailsTable = utilities.getRecords_DT("Sp_FetchZoneDT", paramList.ToArray(), connection);
+                            if (detailsTable.Rows.Count > 0)
                             {
-                                foreach (DataRow rows in DetailsTable.Rows)
+                                foreach (DataRow rowDT in detailsTable.Rows)
                                 {
                                     clsZoneDT objdt = new clsZoneDT();
-                                    objdt.ZoneId = rows["ZoneId"].ToString();
-                                    objdt.Area = rows["Area"].ToString();
+                                    objdt.ZoneId = rowDT["ZoneId"].ToString();
+                                    objdt.Area = rowDT["Area"].ToString();
 
                                     objhd.ZoneDT.Add(objdt);
                                 }
                             }
-                            SaveDet.Add(objhd);
+                            zoneList.Add(objhd);
                         }
 
                     }
@@ -191,7 +191,7 @@ namespace eStockApp_BLL.Dal
             }
 
 
-            return SaveDet;
+            return zoneList;
         }
 
 
