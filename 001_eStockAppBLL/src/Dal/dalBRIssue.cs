@@ -22,7 +22,6 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             string ReturnValue = "";
-            DataTable dt = new DataTable();
 
             SqlConnection conn = new SqlConnection();
             SqlTransaction tr;

@@ -22,7 +22,6 @@ namespace eStockApp_BLL.Dal
         public string SaveKittyMain(clsKittyMain objKitty)
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
-            DataTable dtLocData = new DataTable();
             string Message = "";
             SqlConnection con = new SqlConnection();
             clsUtilities objUtil = new clsUtilities();

@@ -24,7 +24,6 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             string result = "";
-            DataTable dt = new DataTable();
             SqlConnection myConnection = new SqlConnection();
             SqlTransaction dbTrans;
             clsUtilities util = new clsUtilities();

@@ -13,7 +13,6 @@ namespace eStockApp_BLL.Dal
         {
             List<SqlParameter> paramList = new List<SqlParameter>();
             string msg = "";
-            DataTable dtResult = new DataTable();
             SqlConnection con = new SqlConnection();
             clsUtilities objClsUtilities = new clsUtilities();
             string ONoout = "";

@@ -20,7 +20,6 @@ namespace eStockApp_BLL.Dal
             // This local list hides the field paramList, so this method never touches the shared
             // field.
             List<SqlParameter> paramList = new List<SqlParameter>();
-            DataTable dt = new DataTable();
             string retMsg = "";
             SqlConnection connection = new SqlConnection();
             SqlTransaction tran;
