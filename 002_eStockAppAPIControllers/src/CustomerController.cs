@@ -16,15 +16,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/fetchCustomer")]
         public HttpResponseMessage fetchCustomer(clsCustomer obj)
         {
-            dalCustomer ds = new dalCustomer();
+            dalCustomer objDAL = new dalCustomer();
             try
             {
-                DataTable dt = ds.fetchCustomer(obj);
+                DataTable dt = objDAL.fetchCustomer(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -32,15 +32,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/fetchPassbook")]
         public HttpResponseMessage fetchPassbook(clsPassbook obj)
         {
-            dalPassBook ds = new dalPassBook();
+            dalPassBook objDAL = new dalPassBook();
             try
             {
-                DataTable dt = ds.fetchPassbook(obj);
+                DataTable dt = objDAL.fetchPassbook(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -48,15 +48,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/fetchDailyBalance")]
         public HttpResponseMessage fetchDailyBalance(clsDailyBalance obj)
         {
-            dalPassBook ds = new dalPassBook();
+            dalPassBook objDAL = new dalPassBook();
             try
             {
-                DataTable dt = ds.fetchDailyBalance(obj);
+                DataTable dt = objDAL.fetchDailyBalance(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -64,15 +64,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/fetchKittyCustomer")]
         public HttpResponseMessage fetchKittyCustomer(clsCustomer obj)
         {
-            dalCustomer ds = new dalCustomer();
+            dalCustomer objDAL = new dalCustomer();
             try
             {
-                DataTable dt = ds.fetchKittyCustomer(obj);
+                DataTable dt = objDAL.fetchKittyCustomer(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -82,15 +82,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/SaveCustomer")]
         public HttpResponseMessage SaveCustomer(clsCustomer obj)
         {
-            dalCustomer ds = new dalCustomer();
+            dalCustomer objDAL = new dalCustomer();
             try
             {
-                string data = ds.SaveCustomer(obj);
+                string data = objDAL.SaveCustomer(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -98,15 +98,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/CustomerOTP")]
         public HttpResponseMessage CustomerOTP(clsCustomer obj)
         {
-            dalCustomer ds = new dalCustomer();
+            dalCustomer objDAL = new dalCustomer();
             try
             {
-                DataTable dt = ds.CustomerOTP(obj);
+                DataTable dt = objDAL.CustomerOTP(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -114,15 +114,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/CustomerOTP_Validate")]
         public HttpResponseMessage CustomerOTP_Validate(clsCustomer obj)
         {
-            dalCustomer ds = new dalCustomer();
+            dalCustomer objDAL = new dalCustomer();
             try
             {
-                DataTable dt = ds.CustomerOTP_Validate(obj);
+                DataTable dt = objDAL.CustomerOTP_Validate(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -132,15 +132,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/fetchCustomerDetail")]
         public HttpResponseMessage fetchCustomerDetail(clsCustomer obj)
         {
-            dalCustomer ds = new dalCustomer();
+            dalCustomer objDAL = new dalCustomer();
             try
             {
-                DataTable dt = ds.fetchCustomerDetail(obj);
+                DataTable dt = objDAL.fetchCustomerDetail(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -150,15 +150,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Customer/fetchRelation")]
         public HttpResponseMessage fetchRelation(clsCustomer obj)
         {
-            dalCustomer ds = new dalCustomer();
+            dalCustomer objDAL = new dalCustomer();
             try
             {
-                DataTable dt = ds.fetchRelation(obj);
+                DataTable dt = objDAL.fetchRelation(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }

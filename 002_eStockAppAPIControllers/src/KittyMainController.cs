@@ -17,15 +17,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMain/SaveKittyMain")]
         public HttpResponseMessage SaveKittyMain(clsKittyMain obj)
         {
-            dalKittyMain ds = new dalKittyMain();
+            dalKittyMain objDAL = new dalKittyMain();
             try
             {
-                string data = ds.SaveKittyMain(obj);
+                string data = objDAL.SaveKittyMain(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -34,32 +34,32 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMain/SaveKittyMain_Android")]
         public HttpResponseMessage SaveKittyMain_Android(clsKittyMain obj)
         {
-            dalKittyMain ds = new dalKittyMain();
+            dalKittyMain objDAL = new dalKittyMain();
             try
             {
-                DataTable data = ds.SaveKittyMain_Android(obj);
+                DataTable data = objDAL.SaveKittyMain_Android(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
 
         [HttpPost]
         [Route("api/KittyMain/CheckCode")]
-        public HttpResponseMessage CheckMobile(clsKittyMainDT obj)
+        public HttpResponseMessage CheckCode(clsKittyMainDT obj)
         {
-            dalKittyMain ds = new dalKittyMain();
+            dalKittyMain objDAL = new dalKittyMain();
             try
             {
-                DataTable dt = ds.CheckCode(obj);
+                DataTable dt = objDAL.CheckCode(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -68,15 +68,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMain/fetchKittyMain")]
         public HttpResponseMessage fetchKittyMain(clsKittyMain obj)
         {
-            dalKittyMain ds = new dalKittyMain();
+            dalKittyMain objDAL = new dalKittyMain();
             try
             {
-                List<clsKittyMain> dt = ds.fetchKittyMain(obj);
-                return Request.CreateResponse(HttpStatusCode.OK, dt);
+                List<clsKittyMain> data = objDAL.fetchKittyMain(obj);
+                return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -85,15 +85,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMain/fetchKittyCode")]
         public HttpResponseMessage fetchKittyCode(clsKittyCode obj)
         {
-            dalKittyMain ds = new dalKittyMain();
+            dalKittyMain objDAL = new dalKittyMain();
             try
             {
-                DataTable dt = ds.CustomerCode(obj);
+                DataTable dt = objDAL.CustomerCode(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }

@@ -17,15 +17,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMaster/fetchKittyMaster")]
         public HttpResponseMessage fetchKittyMaster(clsKittyMaster obj)
         {
-            var ds = new dalKittyMaster();
+            var objDAL = new dalKittyMaster();
             try
             {
-                DataTable dt = ds.fetchKittyMaster(obj);
+                DataTable dt = objDAL.fetchKittyMaster(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -35,15 +35,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMaster/SelectKittyMaster")]
         public HttpResponseMessage SelectKittyMaster(clsKittyMaster obj)
         {
-            var ds = new dalKittyMaster();
+            var objDAL = new dalKittyMaster();
             try
             {
-                DataTable dt = ds.SelectKittyMaster(obj);
+                DataTable dt = objDAL.SelectKittyMaster(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -53,15 +53,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMaster/SaveKittyMaster")]
         public HttpResponseMessage SaveKittyMaster(clsKittyMaster obj)
         {
-            var ds = new dalKittyMaster();
+            var objDAL = new dalKittyMaster();
             try
             {
-                string data = ds.SaveKittyMaster(obj);
+                string data = objDAL.SaveKittyMaster(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -71,15 +71,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyMaster/DeleteKittyMaster")]
         public HttpResponseMessage DeleteKittyMaster(clsKittyMaster obj)
         {
-            var ds = new dalKittyMaster();
+            var objDAL = new dalKittyMaster();
             try
             {
-                string data = ds.DeleteKittyMaster(obj);
+                string data = objDAL.DeleteKittyMaster(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }

@@ -18,15 +18,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyPayment/SaveData")]
         public HttpResponseMessage SaveData(clsKittyHD obj)
         {
-            dalKitty ds = new dalKitty();
+            dalKitty objDAL = new dalKitty();
             try
             {
-                DataTable data = ds.SaveKitty(obj);
+                DataTable data = objDAL.SaveKitty(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -36,15 +36,15 @@ namespace eStockApp_API.Controllers
         [Route("api/KittyPayment/fetchKitty")]
         public HttpResponseMessage fetchKitty(clsKittyHD obj)
         {
-            dalKitty ds = new dalKitty();
+            dalKitty objDAL = new dalKitty();
             try
             {
-                List<clsKittyHD> dt = ds.fetchKitty(obj);
-                return Request.CreateResponse(HttpStatusCode.OK, dt);
+                List<clsKittyHD> data = objDAL.fetchKitty(obj);
+                return Request.CreateResponse(HttpStatusCode.OK, data);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }

@@ -14,16 +14,16 @@ namespace eStockApp_API.Controllers
         [Route("api/PurReturn/SavePurReturn"), HttpPost]
         public HttpResponseMessage SavePurReturn(clsPurReturn obj)
         {
-            dalPurReturn objSaleReturn = new dalPurReturn();
+            dalPurReturn objPurReturn = new dalPurReturn();
             try
             {
-                var fetch = objSaleReturn.SavePurReturn(obj);
+                var fetch = objPurReturn.SavePurReturn(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, fetch);
 
             }
             catch (Exception ex)
             {
-                objSaleReturn = null;
+                objPurReturn = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }

@@ -30,17 +30,17 @@ namespace eStockApp_API.Controllers
         [Route("api/Purchase/fetchPurchase"), HttpPost]
         public HttpResponseMessage fetchPurchase(clsPurchase obj)
         {
-            dalPurchase objSale = new dalPurchase();
+            dalPurchase objPurchase = new dalPurchase();
             try
             {
-                var fetch = objSale.fetchPurDetail(obj);
+                var fetch = objPurchase.fetchPurDetail(obj);
 
                 return Request.CreateResponse(HttpStatusCode.OK, fetch);
 
             }
             catch (Exception ex)
             {
-                objSale = null;
+                objPurchase = null;
 
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }

@@ -42,8 +42,8 @@ namespace eStockApp_API.Controllers
             dalReadeem objDAL = new dalReadeem();
             try
             {
-                string dt = objDAL.SaveReadeem(obj);
-                return Request.CreateResponse(HttpStatusCode.OK, dt);
+                string data = objDAL.SaveReadeem(obj);
+                return Request.CreateResponse(HttpStatusCode.OK, data);
 
             }
             catch (Exception ex)
@@ -60,8 +60,8 @@ namespace eStockApp_API.Controllers
             dalReadeem objDAL = new dalReadeem();
             try
             {
-                string dt = objDAL.DeleteReadeem(obj);
-                return Request.CreateResponse(HttpStatusCode.OK, dt);
+                string data = objDAL.DeleteReadeem(obj);
+                return Request.CreateResponse(HttpStatusCode.OK, data);
 
             }
             catch (Exception ex)

@@ -31,16 +31,16 @@ namespace eStockApp_API.Controllers
         [Route("api/Scheme/FetchScheme"), HttpPost]
         public HttpResponseMessage FetchScheme(clsScheme obj)
         {
-            dalScheme objTarget = new dalScheme();
+            dalScheme objScheme = new dalScheme();
             try
             {
-                var fetch = objTarget.fetchScheme(obj);
+                var fetch = objScheme.fetchScheme(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, fetch);
 
             }
             catch (Exception ex)
             {
-                objTarget = null;
+                objScheme = null;
 
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
