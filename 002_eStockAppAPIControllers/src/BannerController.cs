@@ -15,15 +15,15 @@ namespace eStockApp_API.Controllers
         [Route("api/Banner/fetchBanner")]
         public HttpResponseMessage fetchBanner(clsBanner obj)
         {
-            dalBanner ds = new dalBanner();
+            dalBanner objDAL = new dalBanner();
             try
             {
-                DataTable dt = ds.fetchBanner(obj);
+                DataTable dt = objDAL.fetchBanner(obj);
                 return Request.CreateResponse(HttpStatusCode.OK, dt);
             }
             catch (Exception ex)
             {
-                ds = null;
+                objDAL = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
@@ -32,7 +32,6 @@ namespace eStockApp_API.Controllers
         [Route("api/Banner/test")]
         public HttpResponseMessage Test(clsBanner obj)
         {
-            dalBanner ds = new dalBanner();
             try
             {
                 DateTime _DateTime_start = new DateTime(2024, 01, 1);
@@ -42,7 +41,6 @@ namespace eStockApp_API.Controllers
             }
             catch (Exception ex)
             {
-                ds = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }

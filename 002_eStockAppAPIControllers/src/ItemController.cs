@@ -85,15 +85,15 @@ namespace eStockApp_API.Controllers
                 await Request.Content.ReadAsMultipartAsync(provider);
                 foreach (var file in provider.FileStreams)
                 {
-                    var task = await file.Value;
+                    var stream = await file.Value;
                     {
                         strFileName = DateTime.Now.ToString("dd-MM-yyyy") + "_" +
                              DateTime.Now.ToString("HH-mm-ss") + "_" +
-                             Path.GetFileName((file.Key.ToString()).Replace(@"""", "")) + ".jpeg";
+                             Path.GetFileName(file.Key.Replace(@"""", "")) + ".jpeg";
                         strFilePath = root + "/" + strFileName;
                         using (Stream file1 = File.Create(strFilePath))
                         {
-                            task.CopyTo(file1);
+                            stream.CopyTo(file1);
                         }
                     }
                 }
@@ -102,7 +102,7 @@ namespace eStockApp_API.Controllers
                 foreach (var key in formData.AllKeys)
                 {
                     string[] val = formData.GetValues(key);
-                    string strval = Convert.ToString(val[0]);
+                    string strval = val[0];
 
                     switch (key.ToUpper())
                     {

@@ -200,7 +200,7 @@ namespace eStockApp_API.Controllers
                             
                 string result =  objDAL.SaveCustomerKitty_PersonalDetail(objModel);
                 
-                return Request.CreateResponse(HttpStatusCode.OK, result.ToString());
+                return Request.CreateResponse(HttpStatusCode.OK, result);
               
             }
             catch (Exception ex)
@@ -219,8 +219,8 @@ namespace eStockApp_API.Controllers
             dalKitty_Android objDAL = new dalKitty_Android();
             try
             {
-                string dt = objDAL.Save_KittyHD_Payment(obj);
-                return Request.CreateResponse(HttpStatusCode.OK, dt);
+                string data = objDAL.Save_KittyHD_Payment(obj);
+                return Request.CreateResponse(HttpStatusCode.OK, data);
 
             }
             catch (Exception ex)
@@ -237,8 +237,8 @@ namespace eStockApp_API.Controllers
             dalKitty_Android objDAL = new dalKitty_Android();
             try
             {
-                string dt = objDAL.SavePaymentLog(obj);
-                return Request.CreateResponse(HttpStatusCode.OK, dt);
+                string data = objDAL.SavePaymentLog(obj);
+                return Request.CreateResponse(HttpStatusCode.OK, data);
 
             }
             catch (Exception ex)

@@ -48,7 +48,6 @@ namespace eStockApp_API.Controllers
         [System.Web.Http.Route("api/User/TestSMS")]
         public HttpResponseMessage TestSMS(clsUser obj)
         {
-            dalUser objdalUser = new dalUser();
             try
             {
                 clsUtilities objclsUtilities = new clsUtilities();
@@ -57,7 +56,6 @@ namespace eStockApp_API.Controllers
             }
             catch (Exception ex)
             {
-                objdalUser = null;
                 return Request.CreateErrorResponse(HttpStatusCode.ExpectationFailed, ex.Message.ToString());
             }
         }
